@@ -308,6 +308,22 @@ public class Common
 		return PlaySoundEffect(soundKey, st.Delay, st.IsLoop, st.Volume, false, st);
 	}
 
+	/// <summary>
+	/// Loop and volume come from the key's template entry, as in the one-argument form.
+	/// </summary>
+	public static int PlaySoundEffect(string soundKey, float delay)
+	{
+		SoundTemplate st = SoundTemplate.Tem(soundKey);
+		return PlaySoundEffect(soundKey, delay, st != null && st.IsLoop);
+	}
+
+	public static int PlaySoundEffect(string soundKey, float delay, bool isLoop)
+	{
+		// A missing key is logged by the full form, which finds no entry either.
+		SoundTemplate st = SoundTemplate.Tem(soundKey);
+		return PlaySoundEffect(soundKey, delay, isLoop, st == null ? 0 : st.Volume, false, st);
+	}
+
 	public static void PlaySoundEffectOneShot(string soundKey)
 	{
 		SoundTemplate st;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Holoville.HOTween;
+using Holoville.HOTween.Core;
 
 
 public class P001Scene : PCookRoom {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using System.Collections;
-using AssemblyCSharp;
 
 public class P006Scene : PCookRoom {
 

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DG.Tweening;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using CI;
 using System;
 
 /// <summary>

@@ -607,9 +607,9 @@ public class P011Scene : PCookRoom {
 				// ends.
 				if (mSugarAudioNum < 3)
 				{
-					Common.PlaySoundEffect("P004:002");
+					Common.PlaySoundEffect("P011:002");
 					mSugarAudioNum++;
-					WJSound2D.PlayingEffectInfo info = Common.FindSound("P004:002");
+					WJSound2D.PlayingEffectInfo info = Common.FindSound("P011:002");
 					if (info != null)
 					{
 						Invoke("DeduceSugarAudioNum", info.Source.clip.length);

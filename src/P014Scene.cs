@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 using System;
 using System.Collections.Generic;
 using Holoville.HOTween;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Holoville.HOTween;
-using WJUtils;
 
 /// <summary>
 /// Base for cooking-step screens. Subclasses call ShowNextStep when a step is done and hook
@@ -52,7 +51,7 @@ public class PCookRoom : PBase {
 		base.SuperStart ();
 
 		// Chartboost support
-		Common.ShowChartBoost(false, false, ChartboostLocation.LevelComplete);
+		Common.ShowChartBoost(false, false, WJUtils.ChartboostLocation.LevelComplete);
 	}
 	
 	protected override void InitGame () {
@@ -64,7 +63,7 @@ public class PCookRoom : PBase {
 
 	void ShowGoNextButton() {
 		if(mGoNextBut == null) {
-			mGoNextBut = WJUtils.WJUtils.InstantiatePrefab("UI/Base/Prefabs/GoNextBut", GameObject.Find("UI Root/Screen_TopRight")).GetComponent<DragObject>();
+			mGoNextBut = WJUtils.InstantiatePrefab("UI/Base/Prefabs/GoNextBut", GameObject.Find("UI Root/Screen_TopRight")).GetComponent<DragObject>();
 			mGoNextBut.transform.localPosition = new Vector3(-64.0f, -64.0f, -400.0f);
 			mGoNextBut.OnClick += OnClickNext;
 
@@ -73,7 +72,7 @@ public class PCookRoom : PBase {
 	}
 	void ShowCompleteButton() {
 		if(mCompleteBut == null) {
-			mCompleteBut = WJUtils.WJUtils.InstantiatePrefab("UI/Base/Prefabs/CompleteBut", GameObject.Find("UI Root/Screen_TopRight")).GetComponent<DragObject>();
+			mCompleteBut = WJUtils.InstantiatePrefab("UI/Base/Prefabs/CompleteBut", GameObject.Find("UI Root/Screen_TopRight")).GetComponent<DragObject>();
 			mCompleteBut.transform.localPosition = new Vector3(-64.0f, -64.0f, -400.0f);
 			mCompleteBut.OnClick += OnClickComplete;
 
@@ -111,7 +110,7 @@ public class PCookRoom : PBase {
 			// reference after the error is logged.
 			mDesktopTarget.transform.localPosition = new Vector3(0.0f, s_min_desktop_height, 0.0f);
 
-			GameObject prefab = WJUtils.WJUtils.InstantiatePrefab("UI/Base/Prefabs/DesktopSwitch", GameObject.Find("UI Root/Screen_BottomRight"));
+			GameObject prefab = WJUtils.InstantiatePrefab("UI/Base/Prefabs/DesktopSwitch", GameObject.Find("UI Root/Screen_BottomRight"));
 			mDesktopSwitch = prefab.FindGameObjectByName("icon").GetComponent<DragObject>();
 			mDesktopSwitch.OnTouchBegin += OnTouchSwitchButtonBegin;
 			mDesktopSwitch.OnMoving += OnMoveSwitchButton;
@@ -279,7 +278,7 @@ public class PCookRoom : PBase {
 
 	protected override void AutoInitLeftTopButton ()
 	{
-		mGobackBut = WJUtils.WJUtils.InstantiatePrefab("UI/Base/Prefabs/Goback", GameObject.Find("Screen_TopLeft")).GetComponent<DragObject>();
+		mGobackBut = WJUtils.InstantiatePrefab("UI/Base/Prefabs/Goback", GameObject.Find("Screen_TopLeft")).GetComponent<DragObject>();
 		mGobackBut.transform.localPosition = new Vector3(64.0f, -64.0f, -400.0f);
 		mGobackBut.OnClick += OnClickGoback;
 	}
@@ -314,7 +313,7 @@ public class PCookRoom : PBase {
 	protected void ShowOperationCompletedBtn(EventResponse callback) {
 		if(mOpCompleteBut == null) {
 
-			mOpCompleteBut = WJUtils.WJUtils.InstantiatePrefab("UI/Base/Prefabs/OpCompleteBut", GameObject.Find("UI Root/Screen_TopRight")).GetComponent<DragObject>();
+			mOpCompleteBut = WJUtils.InstantiatePrefab("UI/Base/Prefabs/OpCompleteBut", GameObject.Find("UI Root/Screen_TopRight")).GetComponent<DragObject>();
 			mOpCompleteBut.transform.localPosition = new Vector3(-72.0f, -64.0f, -400.0f);
 			// Returning false from the click handler is the convention used by all handlers here.
 			// The button is removed after the callback, so the callback still sees it alive.
@@ -325,7 +324,7 @@ public class PCookRoom : PBase {
 				}
 				RemoveBtn(mOpCompleteBut);
 				mOpCompleteBut = null;
-				WJUtils.WJUtils.InstantiatePrefab("Particles/OpFinish_Small/OpFinish_Small", GameObject.Find("UI Root"));
+				WJUtils.InstantiatePrefab("Particles/OpFinish_Small/OpFinish_Small", GameObject.Find("UI Root"));
 				return false;
 			};
 			
@@ -448,7 +447,7 @@ public class PCookRoom : PBase {
 		}
 
         //区分是否成功烹制，并且是否有浪费，判断烹制的结果
-        Singleton<GameManager>.Instance.CookResult = Singleton<GameManager>.Instance.GetFood() == Singleton<GameManager>.Instance.ExpectFoodId ? GameManager.eCookResult.Succeed : GameManager.eCookResult.Fail;
+        Singleton<GameManager>.Instance.CookResult = Singleton<GameManager>.Instance.GetFood() == Singleton<GameManager>.Instance.ExpectFoodId ? GameManager.eCookResult.Succeed : GameManager.eCookResult.Failure;
         if (Singleton<GameManager>.Instance.CookResult == GameManager.eCookResult.Succeed && !Singleton<GameManager>.Instance.IsFoodDamaged)
             Singleton<GameManager>.Instance.CookResult = GameManager.eCookResult.Perfect;
 
@@ -480,7 +479,7 @@ public class PCookRoom : PBase {
 
     protected void OnGoToMainScene() {
 		// Chartboost support
-		Common.ShowChartBoost(false, false, ChartboostLocation.LevelComplete);
+		Common.ShowChartBoost(false, false, WJUtils.ChartboostLocation.LevelComplete);
         GotoScene(PageNumber.Main.ToString());
     }
 
@@ -490,7 +489,7 @@ public class PCookRoom : PBase {
 
 		// On YES, all step data and stored results are dropped, so the next session starts fresh.
 		MessageBoxDialog.ShowMessageYesNo("Are you sure you want to stop?", delegate(MessageBoxDialog.MessageBoxResult result) {
-			if(result == MessageBoxDialog.MessageBoxResult.YES) {
+			if(result == MessageBoxDialog.MessageBoxResult.Yes) {
 				Singleton<GameManager>.Instance.Data.Clear();
 				// clear the save results
 				Singleton<GameManager>.Instance.RemoveResult();
@@ -525,7 +524,7 @@ public class PCookRoom : PBase {
 		if(mdtIsMoved == false) {
 			// 30 is measured in NGUI units after the pixel distance is converted, so the threshold
 			// does not depend on screen resolution.
-			if(WJUtils.WJUtils.Pixel2Ngui(mdtLasTouchPos - UICamera.currentTouch.pos).magnitude > 30.0f) {
+			if(WJUtils.Pixel2Ngui(mdtLasTouchPos - UICamera.currentTouch.pos).magnitude > 30.0f) {
 				mdtIsMoved = true;
 				HOTween.Kill(sender.transform);
 				HOTween.To(sender.transform, 0.3f, "localScale", Vector3.one);

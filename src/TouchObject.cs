@@ -1,5 +1,4 @@
 using UnityEngine;
-using WJUtils;
 
 public class TouchObject : Entity {
 	public TouchObject ConnectedObject;

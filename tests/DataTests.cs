@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using Xunit;
+
+public class DataTests
+{
+	[Fact]
+	public void DataValueCrossesTypesAndReadsZeroWhenEmpty()
+	{
+		Assert.Equal(3, (int)(DataValue)"3");
+		Assert.Equal("200", (string)(DataValue)200);
+		Assert.Equal((byte)200, (byte)(DataValue)"200");
+		Assert.Equal(0, (int)new DataValue());
+		Assert.Equal("0", (string)new DataValue());
+	}
+
+	[Fact]
+	public void ManifestJsonReadsBackTheSameEntries()
+	{
+		AssetsBundleMainfest manifest = new AssetsBundleMainfest();
+		manifest.ResMainfest.Add("ui/home", new AssetsBundleMainfest.ResVersion("a1", "b2", 3));
+		manifest.ResMainfest.Add("audio/title", new AssetsBundleMainfest.ResVersion("c3", "d4", 1));
+		AssetsBundleMainfest copy = new AssetsBundleMainfest();
+		copy.Serialize(manifest.ToJson());
+		Assert.Equal(2, copy.ResMainfest.Count);
+		AssetsBundleMainfest.ResVersion home = copy.ResMainfest["ui/home"];
+		Assert.Equal(3, home.Version);
+		Assert.Equal("a1", home.UncompressCRC);
+		Assert.Equal("b2", home.CompressCRC);
+		Assert.Equal("c3", copy.ResMainfest["audio/title"].UncompressCRC);
+		Assert.Equal(string.Empty, new AssetsBundleMainfest().ToJson());
+	}
+
+	[Fact]
+	public void StagesSwitchOnTheNextUpdate()
+	{
+		List<string> log = new List<string>();
+		StagePerformer performer = new StagePerformer();
+		foreach (string name in new[] { "Enter", "Sit" })
+		{
+			performer.Add(name, s => log.Add("enter " + s.Name + " after " + s.LastStage),
+				s => log.Add("update " + s.Name + " " + s.TickTime), s => log.Add("exit " + s.Name));
+		}
+		performer.SetNextStage("Enter");
+		Assert.Equal("None", performer.GetCurStage());
+		performer.Update();
+		performer.Update();
+		performer.SetNextStage("Enter");
+		performer.SetNextStage("Sit");
+		performer.Update();
+		performer.SetNextStage("None");
+		Assert.Equal("None", performer.GetCurStage());
+		Assert.Equal(new[] { "enter Enter after None", "update Enter " + UnityEngine.Time.deltaTime, "exit Enter",
+			"enter Sit after Enter", "exit Sit" }, log);
+	}
+}
