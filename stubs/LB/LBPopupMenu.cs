@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Sits on the menu button: a click on it (NGUI OnClick) opens the menu, or closes it if open. A click on any UIButton
-/// under it is sent to this object and its parents as the message OnPopupMenuClick(LBPopupMenu) (UIButton.current is the clicked button).
-/// Nothing is animated.
+/// under it is sent to this object and its parents as the message OnPopupMenuClick(LBPopupMenu), with UIButton.current
+/// the clicked button. Nothing is animated.
 /// </summary>
 public class LBPopupMenu : MonoBehaviour
 {
