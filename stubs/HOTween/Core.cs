@@ -29,7 +29,6 @@ namespace Holoville.HOTween.Core
         internal float elapsed;         // time played, delay excluded
         internal bool paused;
         internal bool killed;
-        internal bool complete;
         internal Sequence owner;        // set when appended to a sequence, which then drives it
         internal TweenDelegate.TweenCallback onComplete;
 
@@ -38,8 +37,6 @@ namespace Holoville.HOTween.Core
             get { return _loops; }
             set { _loops = value; }
         }
-
-        public bool isComplete => complete;
 
         public void Play() { if (!killed) paused = false; }
         public void PlayForward() { Play(); }
@@ -88,7 +85,6 @@ namespace Holoville.HOTween.Core
 
         void Finish()
         {
-            complete = true;
             killed = true;
             HOTween.Remove(this);
             Fire(onComplete);

@@ -4,11 +4,6 @@ using UnityEngine;
 
 public class UIButtonColor : MonoBehaviour
 {
-	public virtual bool isEnabled
-	{
-		get { return enabled; }
-		set { enabled = value; }
-	}
 }
 
 public class UIButton : UIButtonColor
@@ -21,7 +16,7 @@ public class UIButton : UIButtonColor
 	bool mIsEnabled = true;
 
 	/// <summary>As in NGUI, a button with a disabled collider is disabled too; setting this sets both.</summary>
-	public override bool isEnabled
+	public bool isEnabled
 	{
 		get
 		{

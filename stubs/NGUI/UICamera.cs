@@ -8,9 +8,7 @@ public class UICamera : MonoBehaviour
 	public class MouseOrTouch
 	{
 		public Vector2 pos;
-		public Vector2 lastPos;
 		public Vector2 delta;
-		public Vector2 totalDelta;
 		public GameObject current;
 		public GameObject pressed;
 		public GameObject dragged;

@@ -80,24 +80,6 @@ public abstract class UITweener : MonoBehaviour
 	/// <summary>Applies the tween's value at this (curved) factor to its object.</summary>
 	protected abstract void OnUpdate(float factor);
 
-	public void PlayForward()
-	{
-		Play(true);
-	}
-
-	public void PlayReverse()
-	{
-		Play(false);
-	}
-
-	public void Play(bool forward)
-	{
-		float rate = Mathf.Abs(amountPerDelta);
-		mAmountPerDelta = forward ? rate : -rate;
-		enabled = true;
-		Advance(0f);
-	}
-
 	/// <summary>Back to the start of the current direction, with that value applied.</summary>
 	public void ResetToBeginning()
 	{

@@ -92,7 +92,7 @@ public class UITexture : UIBasicSprite
 
 public class UILabel : UIWidget
 {
-	public enum Effect { None, Shadow, Outline }
+	public enum Effect { None }
 
 	string mText = "";
 	int mFontSize = 16;
@@ -138,11 +138,6 @@ public class UIPanel : UIRect
 	public float width
 	{
 		get { return mClipped ? baseClipRegion.z : Screen.width; }
-	}
-
-	public float height
-	{
-		get { return mClipped ? baseClipRegion.w : Screen.height; }
 	}
 
 	/// <summary>Sets the clip region to a width x height area centred on (x, y).</summary>

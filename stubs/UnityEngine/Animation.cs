@@ -1,14 +1,13 @@
 // Stand-in for the Unity engine (UnityEngine): animation. Animator holds its parameters; the legacy Animation
-// plays named states on the frame loop (time, speed, normalizedTime, wrapMode), with nothing to pose.
+// plays named states on the frame loop (time, speed, wrapMode), with nothing to pose.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
 
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+    public enum PlayMode { StopSameLayer = 0 }
 
     public sealed class AnimationClip : Object
     {
@@ -23,8 +22,6 @@ namespace UnityEngine
     public sealed class AnimationState
     {
         internal Animation owner;
-        // For a clip of length 0 normalizedTime counts frames instead: one cycle per frame played.
-        internal float blankCycles;
         // The frame in which it was started: it first advances on the next one.
         internal int startFrame = -1;
 
@@ -45,12 +42,6 @@ namespace UnityEngine
         public WrapMode wrapMode { get; set; }
         public float length => clip.length;
 
-        public float normalizedTime
-        {
-            get => length > 0f ? time / length : blankCycles;
-            set { if (length > 0f) time = value * length; else blankCycles = value; }
-        }
-
         // The state's own mode, else the Animation's, else Once.
         internal WrapMode EffectiveWrapMode =>
             wrapMode != WrapMode.Default ? wrapMode : owner != null && owner.wrapMode != WrapMode.Default ? owner.wrapMode : WrapMode.Once;
@@ -60,22 +51,20 @@ namespace UnityEngine
             enabled = false;
             weight = 0f;
             time = 0f;
-            blankCycles = 0f;
         }
 
-        // Once clips stop at their end (or at 0 going backwards). Loop, PingPong and ClampForever play on
-        // with time still counting, as in Unity, so normalizedTime passes 1 after the first cycle.
+        // Once clips stop at their end (or at 0 going backwards). Loop plays on with time still counting,
+        // as in Unity.
         internal void Advance(float deltaTime)
         {
             float step = deltaTime * speed;
             time += step;
-            if (length <= 0f) blankCycles += Math.Sign(step);
             if (EffectiveWrapMode == WrapMode.Once && (speed >= 0f ? time >= length : time <= 0f))
                 Stop();
         }
     }
 
-    public sealed class Animation : Behaviour, IEnumerable
+    public sealed class Animation : Behaviour
     {
         List<AnimationState> states = new List<AnimationState>();
 
@@ -83,7 +72,6 @@ namespace UnityEngine
 
         public AnimationClip clip { get; set; }
         public WrapMode wrapMode { get; set; }
-        public bool playAutomatically { get; set; } = true;
 
         public bool isPlaying => states.Exists(s => s.enabled);
 
@@ -107,13 +95,8 @@ namespace UnityEngine
             states.Add(new AnimationState(this, clip, newName));
         }
 
-        public void RemoveClip(string clipName) => states.RemoveAll(s => s.name == clipName);
-        public AnimationClip GetClip(string name) => states.Find(s => s.name == name)?.clip;
-        public int GetClipCount() => states.Count;
         public bool IsPlaying(string name) => states.Exists(s => s.name == name && s.enabled);
 
-        public bool Play() => clip != null && Play(clip.name);
-        public bool Play(PlayMode mode) => clip != null && Play(clip.name, mode);
         public bool Play(string animation) => Play(animation, PlayMode.StopSameLayer);
 
         // Stops the others; a state already playing goes on from where it is, as in Unity.
@@ -129,15 +112,7 @@ namespace UnityEngine
         }
 
         // The fade is not blended: the target takes over at once.
-        public void CrossFade(string animation) => Play(animation);
         public void CrossFade(string animation, float fadeLength) => Play(animation);
-        public void CrossFade(string animation, float fadeLength, PlayMode mode) => Play(animation, mode);
-
-        public void Stop() { foreach (AnimationState s in states) s.Stop(); }
-        public void Stop(string name) => states.Find(s => s.name == name)?.Stop();
-        public void Rewind(string name) { AnimationState s = states.Find(x => x.name == name); if (s != null) { s.time = 0f; s.blankCycles = 0f; } }
-
-        public IEnumerator GetEnumerator() => states.ToArray().GetEnumerator();
 
         void Tick(float deltaTime)
         {
@@ -168,15 +143,8 @@ namespace UnityEngine
         }
 
         public void CrossFade(int stateNameHash, float transitionDuration) { }
-        public void CrossFade(string stateName, float transitionDuration) => CrossFade(StringToHash(stateName), transitionDuration);
 
         public void SetBool(string name, bool value) => parameters[StringToHash(name)] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(StringToHash(name), out object v) && v is bool b && b;
-        public void SetFloat(string name, float value) => parameters[StringToHash(name)] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(StringToHash(name), out object v) && v is float f ? f : 0f;
-        public void SetInteger(string name, int value) => parameters[StringToHash(name)] = value;
-        public int GetInteger(string name) => parameters.TryGetValue(StringToHash(name), out object v) && v is int i ? i : 0;
-        public void SetTrigger(string name) => parameters[StringToHash(name)] = true;
     }
 
     // Evaluated linearly between keys, held flat outside them.
@@ -186,14 +154,6 @@ namespace UnityEngine
 
         public AnimationCurve() { }
         public AnimationCurve(params Keyframe[] keys) { foreach (Keyframe k in keys) AddKey(k); }
-
-        public Keyframe[] keys
-        {
-            get => m_Keys.ToArray();
-            set { m_Keys.Clear(); foreach (Keyframe k in value) AddKey(k); }
-        }
-        public int length => m_Keys.Count;
-        public Keyframe this[int index] => m_Keys[index];
 
         public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
 

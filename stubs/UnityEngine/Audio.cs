@@ -2,17 +2,14 @@
 // clip's length (after any delay) on the frame loop; nothing is heard.
 namespace UnityEngine
 {
-    public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
+    public enum AudioRolloffMode { Logarithmic = 0 }
 
     public sealed class AudioClip : Object
     {
         internal AudioClip() { }
 
         // Blank clips (from Resources.Load) last 0 s.
-        public float length { get; internal set; }
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream) =>
-            new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
+        public float length { get; }
     }
 
     // Play starts the clip after its delay, counting from the next frame; the source stops on the first frame
@@ -31,12 +28,10 @@ namespace UnityEngine
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public AudioRolloffMode rolloffMode { get; set; } = AudioRolloffMode.Logarithmic;
         public float minDistance { get; set; } = 1f;
         public float maxDistance { get; set; } = 500f;
-        public float time { get => m_Time; set => m_Time = value; }
 
         public bool isPlaying => (m_Playing || m_OneShot) && !m_Paused;
 
@@ -46,8 +41,6 @@ namespace UnityEngine
             if (m_Paused) m_Paused = false;
             else PlayDelayed(0f);
         }
-        // Unity 4: the delay is in samples at 44.1 kHz.
-        public void Play(ulong delay) => PlayDelayed(delay / 44100f);
 
         public void PlayDelayed(float delay)
         {
@@ -60,7 +53,6 @@ namespace UnityEngine
         }
 
         // Plays over whatever is playing, without changing clip.
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
             if (clip == null) return;
@@ -76,7 +68,6 @@ namespace UnityEngine
         }
 
         public void Pause() { if (m_Playing || m_OneShot) m_Paused = true; }
-        public void UnPause() { m_Paused = false; }
 
         void Tick(float deltaTime)
         {

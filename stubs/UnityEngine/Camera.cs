@@ -10,8 +10,6 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
 
         float? m_Aspect;
         // Width over height of the screen, unless set.
@@ -20,7 +18,6 @@ namespace UnityEngine
             get => m_Aspect ?? (float)Screen.width / Screen.height;
             set => m_Aspect = value;
         }
-        public void ResetAspect() { m_Aspect = null; }
 
         // The first enabled camera, in an active object, tagged "MainCamera".
         public static Camera main

@@ -136,25 +136,6 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = Broadcast(this, methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-
-        static bool Broadcast(GameObject go, string methodName, object value)
-        {
-            bool received = go.Deliver(methodName, value);
-            foreach (Transform child in go.transform.children)
-                received |= Broadcast(child.gameObject, methodName, value);
-            return received;
-        }
-
         internal bool Deliver(string methodName, object value)
         {
             if (destroyed || !activeInHierarchy) return false;

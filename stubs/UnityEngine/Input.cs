@@ -4,21 +4,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
     public enum KeyCode { None = 0, Escape = 27 }
 
     public struct Touch
     {
-        // Stand-in only: lets a test make a touch.
-        public Touch(Vector2 position, int fingerId = 0, TouchPhase phase = TouchPhase.Began)
-        {
-            this.position = position; this.fingerId = fingerId; this.phase = phase;
-        }
-
         public Vector2 position { get; }
-        public int fingerId { get; }
-        public TouchPhase phase { get; }
     }
 
     public sealed class Input
@@ -31,11 +21,8 @@ namespace UnityEngine
         static Input() { EngineLoop.FrameTicked += dt => SimulatedKeysUp.Clear(); }
 
         public static int touchCount => SimulatedTouches.Count;
-        public static Touch[] touches => SimulatedTouches.ToArray();
         public static Touch GetTouch(int index) => SimulatedTouches[index];
 
         public static bool GetKeyUp(KeyCode key) => SimulatedKeysUp.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => false;
-        public static bool GetKey(KeyCode key) => false;
     }
 }

@@ -89,18 +89,6 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            Object copy = Instantiate(original);
-            Transform t = (copy as GameObject)?.transform ?? (copy as Component)?.transform;
-            if (t != null)
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
-            return copy;
-        }
-
         // A GameObject (or a component's whole GameObject) is copied with its children, components and their
         // fields; references into the copied tree point at the copies. Other objects (assets) are copied plainly.
         public static Object Instantiate(Object original)

@@ -9,9 +9,6 @@ namespace UnityEngine
         public struct CollisionEvent
         {
             public Vector3 intersection { get; internal set; }
-            public Vector3 normal { get; internal set; }
-            public Vector3 velocity { get; internal set; }
-            public Collider collider { get; internal set; }
         }
 
         // Playing from the start, as with Unity's playOnAwake.
@@ -25,15 +22,10 @@ namespace UnityEngine
         public bool loop { get; set; } = true;
         public int maxParticles { get; set; } = 1000;
         public Color startColor { get; set; } = Color.white;
-        public float startSize { get; set; } = 1f;
-        public float startSpeed { get; set; } = 5f;
         public float startLifetime { get; set; } = 5f;
         public float duration { get; internal set; } = 5f;
-        public bool playOnAwake { get; set; } = true;
-        public float time { get => m_Time; set => m_Time = value; }
 
         public bool isPlaying => m_Playing;
-        public bool isStopped => !m_Playing;
 
         public void Play() => Play(true);
         public void Play(bool withChildren)
@@ -48,7 +40,6 @@ namespace UnityEngine
             foreach (ParticleSystem ps in Targets(withChildren)) { ps.m_Playing = false; ps.m_Time = 0f; }
         }
 
-        public bool IsAlive() => IsAlive(true);
         public bool IsAlive(bool withChildren)
         {
             foreach (ParticleSystem ps in Targets(withChildren))

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, Impulse = 1, Acceleration = 5 }
 
     [Flags]
     public enum RigidbodyConstraints
@@ -13,10 +13,10 @@ namespace UnityEngine
         None = 0,
         FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
         FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        FreezeRotation = 112, FreezeAll = 126
     }
 
-    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2 }
+    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1 }
 
     public sealed class Rigidbody : Component
     {
@@ -80,18 +80,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody
-        {
-            get
-            {
-                for (Transform t = transform; t != null; t = t.parent)
-                {
-                    Rigidbody rb = t.GetComponent<Rigidbody>();
-                    if (rb != null) return rb;
-                }
-                return null;
-            }
-        }
 
         // The collider's shape in its object's local space.
         internal virtual Bounds LocalBounds => new Bounds(Vector3.zero, Vector3.zero);
@@ -130,15 +118,6 @@ namespace UnityEngine
 
     public struct ContactPoint
     {
-        // Stand-in only: lets code that sends a collision describe its contacts.
-        public ContactPoint(Vector3 point, Vector3 normal, Collider thisCollider, Collider otherCollider)
-        {
-            this.point = point; this.normal = normal; this.thisCollider = thisCollider; this.otherCollider = otherCollider;
-        }
-
-        public Vector3 point { get; }
-        public Vector3 normal { get; }
-        public Collider thisCollider { get; }
         public Collider otherCollider { get; }
     }
 
@@ -149,18 +128,12 @@ namespace UnityEngine
         public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
         public Vector3 relativeVelocity { get; set; }
         public GameObject gameObject => collider != null ? collider.gameObject : null;
-        public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; set; }
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
-        public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     public class Physics
@@ -174,7 +147,6 @@ namespace UnityEngine
         }
 
         public static RaycastHit[] RaycastAll(Ray ray) => RaycastAll(ray, Mathf.Infinity, -1);
-        public static RaycastHit[] RaycastAll(Ray ray, float distance) => RaycastAll(ray, distance, -1);
         public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) => new RaycastHit[0];
     }
 
@@ -185,11 +157,6 @@ namespace UnityEngine
             { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 }
         };
         static int nextLayer = 8;
-
-        public int value { get; set; }
-
-        public static implicit operator int(LayerMask mask) => mask.value;
-        public static implicit operator LayerMask(int intVal) => new LayerMask { value = intVal };
 
         // The built-in layers by their Unity numbers; any other name gets the next free user layer
         // (8..31) the first time it is asked for, and keeps it. -1 once all are taken.
@@ -203,13 +170,6 @@ namespace UnityEngine
                 layers[layerName] = nextLayer;
                 return nextLayer++;
             }
-        }
-
-        public static string LayerToName(int layer)
-        {
-            lock (layers)
-                foreach (var kv in layers) if (kv.Value == layer) return kv.Key;
-            return "";
         }
     }
 }

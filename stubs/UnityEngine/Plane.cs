@@ -12,8 +12,6 @@ namespace UnityEngine
             m_Distance = -Vector3.Dot(m_Normal, inPoint);
         }
 
-        public Plane(Vector3 inNormal, float d) { m_Normal = inNormal.normalized; m_Distance = d; }
-
         public Plane(Vector3 a, Vector3 b, Vector3 c)
         {
             m_Normal = Vector3.Cross(b - a, c - a).normalized;
@@ -21,10 +19,8 @@ namespace UnityEngine
         }
 
         public Vector3 normal { get => m_Normal; set => m_Normal = value; }
-        public float distance { get => m_Distance; set => m_Distance = value; }
 
         public float GetDistanceToPoint(Vector3 inPt) => Vector3.Dot(m_Normal, inPt) + m_Distance;
-        public bool GetSide(Vector3 inPt) => GetDistanceToPoint(inPt) > 0f;
 
         // enter is the distance along the ray; false when parallel or when the plane is behind.
         public bool Raycast(Ray ray, out float enter)

@@ -12,7 +12,6 @@ namespace UnityEngine
         bool[] m_Instanced = new bool[0];
 
         public bool enabled { get; set; } = true;
-        public int sortingOrder { get; set; }
 
         public Material sharedMaterial
         {
@@ -83,16 +82,10 @@ namespace UnityEngine
 
     public sealed class MeshRenderer : Renderer { }
 
-    public sealed class SkinnedMeshRenderer : Renderer
-    {
-        public Mesh sharedMesh { get; set; }
-    }
-
     public sealed class TrailRenderer : Renderer
     {
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
-        public float time { get; set; } = 5f;
     }
 
     public sealed class Shader : Object
@@ -111,15 +104,13 @@ namespace UnityEngine
         }
     }
 
-    // Holds its shader's properties by name; "_Color" is color, "_MainTex" is mainTexture.
+    // Holds its shader's properties by name; "_Color" is color, "_MainTex" the main texture.
     public class Material : Object
     {
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
         readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-        readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
         int? m_RenderQueue;
 
         internal Material() { shader = Shader.Find("Diffuse"); }
@@ -130,39 +121,27 @@ namespace UnityEngine
             name = source.name;
             colors = new Dictionary<string, Color>(source.colors);
             floats = new Dictionary<string, float>(source.floats);
-            vectors = new Dictionary<string, Vector4>(source.vectors);
             textures = new Dictionary<string, Texture>(source.textures);
             offsets = new Dictionary<string, Vector2>(source.offsets);
-            scales = new Dictionary<string, Vector2>(source.scales);
             m_RenderQueue = source.m_RenderQueue;
         }
 
         public Shader shader { get; set; }
 
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
-        public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
 
         // The geometry queue (2000) until set.
         public int renderQueue { get => m_RenderQueue ?? 2000; set => m_RenderQueue = value; }
 
-        public bool HasProperty(string propertyName) =>
-            colors.ContainsKey(propertyName) || floats.ContainsKey(propertyName) || vectors.ContainsKey(propertyName) || textures.ContainsKey(propertyName);
-
-        // A colour never set reads white, as most shaders default their colours; a float 0; a texture null.
+        // A colour never set reads white, as most shaders default their colours; a float 0.
         public Color GetColor(string propertyName) => colors.TryGetValue(propertyName, out Color c) ? c : Color.white;
         public void SetColor(string propertyName, Color color) => colors[propertyName] = color;
         public float GetFloat(string propertyName) => floats.TryGetValue(propertyName, out float f) ? f : 0f;
         public void SetFloat(string propertyName, float value) => floats[propertyName] = value;
-        public Vector4 GetVector(string propertyName) => vectors.TryGetValue(propertyName, out Vector4 v) ? v : Vector4.zero;
-        public void SetVector(string propertyName, Vector4 vector) => vectors[propertyName] = vector;
-        public Texture GetTexture(string propertyName) => textures.TryGetValue(propertyName, out Texture t) ? t : null;
         public void SetTexture(string propertyName, Texture texture) => textures[propertyName] = texture;
         public Vector2 GetTextureOffset(string propertyName) => offsets.TryGetValue(propertyName, out Vector2 v) ? v : Vector2.zero;
         public void SetTextureOffset(string propertyName, Vector2 offset) => offsets[propertyName] = offset;
-        public Vector2 GetTextureScale(string propertyName) => scales.TryGetValue(propertyName, out Vector2 v) ? v : Vector2.one;
-        public void SetTextureScale(string propertyName, Vector2 scale) => scales[propertyName] = scale;
     }
 
     public class Texture : Object
@@ -180,8 +159,6 @@ namespace UnityEngine
     public sealed class RenderTexture : Texture
     {
         internal RenderTexture() { }
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
-        public int depth { get; set; }
     }
 
     public sealed class Mesh : Object
@@ -222,7 +199,6 @@ namespace UnityEngine
     public struct CombineInstance
     {
         public Mesh mesh { get; set; }
-        public int subMeshIndex { get; set; }
         public Matrix4x4 transform { get; set; }
     }
 
@@ -243,18 +219,13 @@ namespace UnityEngine
         public float aspectRatio { get; set; } = 1f;
         public int ignoreLayers { get; set; }
         public Material material { get; set; }
-        public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 2f;
-        public float fieldOfView { get; set; } = 30f;
-        public float nearClipPlane { get; set; } = 0.1f;
-        public float farClipPlane { get; set; } = 100f;
     }
 
     public sealed class GUILayer : Behaviour { }
 
     public sealed class Graphics
     {
-        public static void Blit(Texture source, RenderTexture dest) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
     }
 

@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): Transform, a real hierarchy with local and world poses.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform parentValue;
         internal readonly List<Transform> children = new List<Transform>();
@@ -52,7 +51,6 @@ namespace UnityEngine
             newParent?.children.Add(this);
         }
 
-        public Transform root => parentValue == null ? this : parentValue.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
@@ -62,8 +60,6 @@ namespace UnityEngine
                 if (ReferenceEquals(t, parent)) return true;
             return false;
         }
-
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         // A relative path "a/b" through children, inactive ones included.
         public Transform Find(string name)

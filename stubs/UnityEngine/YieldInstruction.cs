@@ -37,6 +37,5 @@ namespace UnityEngine
         internal AsyncOperation() { }
 
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1f : 0f;
     }
 }
