@@ -145,7 +145,7 @@ public class PCookRoom : PBase {
 		CheckDesktop();
 		// Kills any in-flight tweens on the button, desk and camera first, so a new toggle never
 		// fights an older one.
-		CancelInvoke("SwitchDesk");
+		CancelInvoke("SwitchDesktop");
 		
 		HOTween.Kill(mDesktopSwitch.transform);
 		HOTween.Kill(mDesktopTarget.transform);
