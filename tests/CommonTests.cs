@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -42,6 +43,9 @@ public class CommonTests
 		string ingredients = StoreTemplate.Tem("AllIngredients").IapId;
 		Assert.False(Common.IsInAppPurchased());
 		Assert.Equal("unknown", Common.GetIapGetAllPrice());
+		List<object> products = new List<object> { new Dictionary<string, object> { { "productID", getAll }, { "productPrice", "$2.99" } } };
+		Assert.Equal("$2.99", Common.GetProductPriceByIapId(products, getAll));
+		Assert.Equal("unknown", Common.GetProductPriceByIapId(products, dessert));
 		try
 		{
 			WJUtils.SetInAppPurchased(dessert, true);
@@ -77,6 +81,18 @@ public class CommonTests
 		Assert.Equal(31, WJUtils.CalledActions[shown++]);
 		Common.ShowChartBoost();
 		Assert.Equal(shown, WJUtils.CalledActions.Count);
+	}
+
+	[Fact]
+	public void TheBannerKeepsTheLastPositionItWasShownAt()
+	{
+		Common.ShowAds(Common.AdsPosition.Top);
+		Assert.Equal(Common.AdsPosition.Top, Common.GetAdsLastPos());
+		Assert.True(WJUtils.IsAdsVisible());
+		Common.ShowAds(Common.AdsPosition.Bottom);
+		Assert.Equal(Common.AdsPosition.Bottom, Common.GetAdsLastPos());
+		// No banner is really shown here, so there is no size to make room for.
+		Assert.Equal(0f, Common.GetAdsRealSizeNgui().magnitude);
 	}
 
 	[Fact]

@@ -9,6 +9,7 @@ public class DataTests
 		Assert.Equal(3, (int)(DataValue)"3");
 		Assert.Equal("200", (string)(DataValue)200);
 		Assert.Equal((byte)200, (byte)(DataValue)"200");
+		Assert.Equal(0, (int)(DataValue)"apple");
 		Assert.Equal(0, (int)new DataValue());
 		Assert.Equal("0", (string)new DataValue());
 	}
