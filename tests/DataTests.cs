@@ -34,11 +34,12 @@ public class DataTests
 	[Fact]
 	public void StagesSwitchOnTheNextUpdate()
 	{
+		UnityEngine.EngineLoop.Step(0.05f);
 		List<string> log = new List<string>();
 		StagePerformer performer = new StagePerformer();
 		foreach (string name in new[] { "Enter", "Sit" })
 		{
-			performer.Add(name, s => log.Add("enter " + s.Name + " after " + s.LastStage),
+			performer.Add(name, s => log.Add("enter " + s.Name + " after " + s.LastStage + " at " + s.TickTime),
 				s => log.Add("update " + s.Name + " " + s.TickTime), s => log.Add("exit " + s.Name));
 		}
 		performer.SetNextStage("Enter");
@@ -48,9 +49,12 @@ public class DataTests
 		performer.SetNextStage("Enter");
 		performer.SetNextStage("Sit");
 		performer.Update();
+		performer.SetNextStage("Enter");
+		performer.Update();
 		performer.SetNextStage("None");
 		Assert.Equal("None", performer.GetCurStage());
-		Assert.Equal(new[] { "enter Enter after None", "update Enter " + UnityEngine.Time.deltaTime, "exit Enter",
-			"enter Sit after Enter", "exit Sit" }, log);
+		// TickTime counts Time.deltaTime of the last frame (0.05 s) and starts again at each entry.
+		Assert.Equal(new[] { "enter Enter after None at 0", "update Enter 0.05", "exit Enter",
+			"enter Sit after Enter at 0", "exit Sit", "enter Enter after Sit at 0", "exit Enter" }, log);
 	}
 }
