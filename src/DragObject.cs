@@ -157,6 +157,14 @@ public class DragObject : MonoBehaviour {
 		SetRealPos(transform.parent != null ? transform.parent.InverseTransformPoint(world) : world);
 	}
 
+	// Disabled while dragged: nothing of that drag acts once enabled again.
+	void OnDisable()
+	{
+		mPressed = false;
+		mMoved = false;
+		mFollowing = false;
+	}
+
 	void Update()
 	{
 		if(mFollowing && IsSmoothMove) {

@@ -63,6 +63,23 @@ public class FrameworkTests
 		Assert.True(drag.transform.localPosition == dropped);
 	}
 
+	[Fact]
+	public void AnObjectDisabledWhileDraggedDropsTheTouch()
+	{
+		NewScene();
+		DragObject drag = new GameObject("Item").AddComponent<DragObject>();
+		drag.IsSmoothMove = true;
+		drag.OnMoving += (sender, delta) => { sender.enabled = false; return false; };
+		UICamera.currentTouch = new UICamera.MouseOrTouch { pos = new Vector2(768, 1024) };
+		UICamera.Notify(drag.gameObject, "OnPress", true);
+		UICamera.currentTouch.pos = new Vector2(968, 1024);
+		UICamera.Notify(drag.gameObject, "OnDrag", new Vector2(200, 0));
+		UICamera.Notify(drag.gameObject, "OnPress", false);
+		drag.enabled = true;
+		EngineLoop.Run(0.5f);
+		Assert.True(drag.transform.localPosition == Vector3.zero);
+	}
+
 	class Box : PopupBoxBase
 	{
 		public List<string> Events = new List<string>();

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): PlayerPrefs, kept in a JSON file under the user's local
-// application-data folder (DessertShop/playerprefs.json), so values survive a restart.
+// application-data folder (Game/playerprefs.json), so values survive a restart.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,7 +13,7 @@ namespace UnityEngine
 
         static string FilePath => Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create),
-            "DessertShop", "playerprefs.json");
+            "Game", "playerprefs.json");
 
         // Read from the file on first use.
         static Dictionary<string, string> Values
