@@ -8,7 +8,7 @@ public class ArrowsPromptObject : PromptObject
 	{
 		AddPromptIcon ("UI/P001/Atlas/P001UI","tip001");
 		mPromptIcon.color = new Color (1, 1, 1, 0);
-		mPromptIcon.transform.localRotation = new Quaternion (0, 0, 90 * Mathf.Deg2Rad, 0);
+		mPromptIcon.transform.localRotation = Quaternion.Euler (0, 0, 90);
 	}
 	
 	public override void ShowPrompt (GameObject promptTarget, float scale)

@@ -13,8 +13,7 @@ public class AssetsBundleMainfest {
 	/// 序列化为JSON对象
 	/// </summary>
 	public string ToJson() {
-		// An empty manifest returns an empty string, not "[]". Serialize would not parse that
-		// back.
+		// An empty manifest returns an empty string, not "[]"; Serialize reads that back as empty.
 		if(ResMainfest.Count > 0) {
 			LitJson.JsonData data = new LitJson.JsonData();
 			foreach(KeyValuePair<string, ResVersion> kv in ResMainfest) {
@@ -41,6 +40,9 @@ public class AssetsBundleMainfest {
 	public void Serialize(string json) {
 		// Existing entries are replaced, not merged.
 		ResMainfest.Clear();
+		if(string.IsNullOrEmpty(json)) {
+			return;
+		}
 		
 		LitJson.JsonData data = LitJson.JsonMapper.ToObject(json);
 		

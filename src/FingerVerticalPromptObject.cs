@@ -12,6 +12,7 @@ public class FingerVerticalPromptObject : FingerPromptObject
 		// Stop the previous tweens first so repeated calls don't stack several looping sequences
 		// on the same icon.
 		StopAllTweener();
+		mPromptIcon.transform.localScale = new Vector3(scale, scale, 1);
 		Sequence promptTweenComponent = new Sequence();
 		promptTweenComponent.Append(HOTween.To(mPromptIcon, 0.3f, new TweenParms().Prop("color", new Color(1, 1, 1, 1f))));
 		// Same colour as the step before, so this is a 0.5s hold at full opacity: fade in 0.3s,

@@ -57,10 +57,9 @@ public class FoodTips : MonoBehaviour
 			
 			TweenPosition _tweenPos = _tween.gameObject.AddComponent<TweenPosition>();
 			_tweenPos.style = UITweener.Style.Loop;
-			// Bob spans 0.01 each side of the offset height, but x is zeroed, so the x offset is
-			// overwritten once the tween runs.
-			_tweenPos.from = new Vector3(0, _tween.transform.localPosition.y + .01f, 0);
-			_tweenPos.to = new Vector3(0, _tween.transform.localPosition.y - .01f, 0);
+			// Bob spans 0.01 each side of the offset height, keeping the x offset.
+			_tweenPos.from = new Vector3(_tween.transform.localPosition.x, _tween.transform.localPosition.y + .01f, 0);
+			_tweenPos.to = new Vector3(_tween.transform.localPosition.x, _tween.transform.localPosition.y - .01f, 0);
 			_tweenPos.duration = 2;
 			// Curve 0 to 1 to 0 makes each loop go out and back with no jump.
 			AnimationCurve _curve = new AnimationCurve();

@@ -18,6 +18,8 @@ public class JamDipProjector : MonoBehaviour {
 
         // A random spin around the down axis keeps repeated splashes from looking alike.
         mProjector.transform.rotation = Quaternion.Euler(90, 0, Random.Range(0, 360));
+        // A projector's material is the shared asset, so each splash colours its own copy.
+        mProjector.material = new Material(mProjector.material);
         mProjector.material.color = JamColor;
 
         // Starts near zero rather than at zero so the projector still has a valid size to grow
@@ -33,7 +35,7 @@ public class JamDipProjector : MonoBehaviour {
         TweenParms tp = new TweenParms();
         tp.Prop("orthographicSize", 0.001f);
         tp.Ease(EaseType.EaseInBack);
-        tp.OnComplete(delegate() { Destroy(gameObject); });
+        tp.OnComplete(delegate() { Destroy(mProjector.material); Destroy(gameObject); });
         HOTween.To(mProjector, 0.3f, tp);
     }
 

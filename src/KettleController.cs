@@ -70,6 +70,8 @@ public class KettleController : MonoBehaviour
 		Invoke("DelayEnableDrag", 0.65f);
 		mDuration = 0.245f;
 		mCompleted = false;
+		mMaxHeight = 0.115f;
+		mLastHeight = float.MaxValue;
 		mStartRotationZ = 66.5f;
 		mDrag.RemoveFoucs();
 	}

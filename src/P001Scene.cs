@@ -470,7 +470,7 @@ public class P001Scene : PCookRoom {
 	protected void OnEggTriggerEnter(Collision other){
 			
 		
-		if(other.collider.name=="PR_bowl0X_1" || other.collider.name=="P003_Table" || other.collider.name=="BottomCollider" &&!isEggGround){
+		if((other.collider.name=="PR_bowl0X_1" || other.collider.name=="P003_Table" || other.collider.name=="BottomCollider") &&!isEggGround){
 			if(mEggHeight>0.15f){			
 			Common.PlaySoundEffect("P001:007");
 			mDragEgg.enabled=false;			
@@ -482,7 +482,7 @@ public class P001Scene : PCookRoom {
 			isEggGround=true;
 		}
 			
-		if(other.collider.name=="PR_bowl0X_1"){				
+		if(other.collider.name=="PR_bowl0X_1" && mDragEgg.enabled){				
 			Common.PlaySoundEffect("P001:007");
 			mDragEgg.enabled=false;			
 			SplitEgg();		
@@ -575,7 +575,7 @@ public class P001Scene : PCookRoom {
 	public void DropDownEggWhite(){
 		currEggWhite=NGUITools.AddChild(BowlTopPos,EggWhite);
 		EggWhites.Add(currEggWhite);
-		ShowEggWhite(EggWhite,0.1f);
+		ShowEggWhite(currEggWhite,0.1f);
 	}
 
 	public void ShowEggWhite(GameObject egg,float delay){

@@ -346,8 +346,7 @@ public class P002Scene : PCookRoom
             // mLocked keeps OnPipingTouchEnd from killing the bag's lift-and-move tweens, which
             // run while focus is being removed.
             mLocked = true;
-            // Stops the relative dip tween from OnPipingMoving so it does not fight the lift
-            // below.
+            // Stops the dip tween from OnPipingMoving so it does not fight the lift below.
             HOTween.Kill(mPiping.transform);
 
             MoveObject(Camera.main.gameObject, 1, mCameraPos[1], null);
@@ -505,8 +504,9 @@ public class P002Scene : PCookRoom
             HOTween.To(mFlourBowl, 1.372f, "localScale", Vector3.one * mBowlScaleRatio[mCurrentPutIndex/2]);
 
             HOTween.Kill(mPiping.transform);
-            // Relative move: the bag dips 0.02 below where it is now, not to a fixed point.
-            HOTween.To(mPiping.transform, 1.568f * mAccerlateRatio, "position", new Vector3(0f, -0.02f, 0f), true);
+            // The bag dips to a fixed point 0.02 below the press point, so repeated move events
+            // restart the dip without sinking it further.
+            HOTween.To(mPiping.transform, 1.568f * mAccerlateRatio, "position", mPipingTouchPos + Vector3.down * 0.02f);
         }
 
         return true;

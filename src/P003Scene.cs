@@ -257,7 +257,7 @@ public class P003Scene : PCookRoom
 
     protected void OnDonut02Dragging(LBDragRigidBody sender)
     {
-        if (bFried)
+        if (bFried && !bColliderFryer)
         {
             if (!Common.IsPlaySoundEffect("P003:007"))
                 Common.PlaySoundEffect("P003:007");

@@ -740,7 +740,7 @@ public class P004Scene : PCookRoom {
 
 			HOTween.To (mCurSugarShadow.transform, 0.2f, "localScale",mTouchShadowScale);
 		}
-
+		FreezeObject (false);
 		return false;
     }
 	
@@ -807,14 +807,18 @@ public class P004Scene : PCookRoom {
 			Entity bagAnimation=sender.transform.FindChild("PR_piping01").GetComponent<Entity>();
 			bagAnimation.PlayAnimation("PR_piping01",0.1f,0.9f);
 			// When the squeeze ends, the bag goes back to the tray with its tray handlers
-			// restored. OnGoBack then checks whether both cakes are creamed.
-			bagAnimation.OnAnimationCompleted+=delegate {
+			// restored. OnGoBack then checks whether both cakes are creamed. The handler removes
+			// itself, so a bag used again does not run it twice.
+			Entity.EventAnimationCompleted onSqueezed=null;
+			onSqueezed=delegate {
+				bagAnimation.OnAnimationCompleted-=onSqueezed;
 				((BoxCollider)sender.GetComponent<BoxCollider>()).enabled=true;
 				sender.transform.parent=mCreamRoot;
 			
 				sender.OnMoving+=OnCreamFreezeMoving;
 				sender.OnMoving-=OnCreamMoving;
 				sender.OnMoveEnd-=OnCreamMoveEnd;
+				sender.OnGoBack-=OnCreamGoBack;
 				sender.OnGoBack+=OnCreamGoBack;
 				sender.gameObject.AddComponent<UIDragScrollView>();
 				sender.CanDragMove=false;
@@ -823,6 +827,7 @@ public class P004Scene : PCookRoom {
 				ShowDesktop();
 				FreezeObject(false);
 			};
+			bagAnimation.OnAnimationCompleted+=onSqueezed;
 
 			//打奶油 流动的声音
 			if(!Common.IsPlaySoundEffect("P004:005"))
@@ -880,8 +885,9 @@ public class P004Scene : PCookRoom {
 			sender.gameObject.AddComponent<UIDragScrollView>();
 			sender.CanDragMove=false;
 		}
-		// Clearing the flag stops a pending DelaySetTrue from leaving the next lift armed too
-		// early.
+		// Cancelling a pending DelaySetTrue and clearing the flag keep the next lift from being
+		// armed too early.
+		CancelInvoke("DelaySetTrue");
 		mCanDropCream = false;
 		FreezeObject (false);
 		return false;

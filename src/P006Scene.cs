@@ -372,6 +372,12 @@ public class P006Scene : PCookRoom {
 		return false;
 	}
 
+	protected void Update()
+	{
+		// Counts down the 0.3 s between surface ripples of the fluid collision handlers.
+		mAddWaveDuration -= Time.deltaTime;
+	}
+
 	/// <summary>
 	/// mFruitCount - 1 is the kettle now being filled. Kettles are filled from the last one back to
 	/// the first, and the count drops after each one is put back.
@@ -528,6 +534,7 @@ public class P006Scene : PCookRoom {
 		if(mFanTweener.duration > 3f)
 		{
 			mFanTweener.enabled = false;
+			CancelInvoke("StopStirFtuits");
 			return;
 		}
 		mFanTweener.duration += 0.1f;
@@ -800,7 +807,7 @@ public class P006Scene : PCookRoom {
 		{
 			TweenParms tParms = new TweenParms();
 
-			tParms.Prop("position", WaterPos.transform.localPosition);
+			tParms.Prop("position", WaterPos.transform.position);
 			tParms.OnComplete(delegate {
 				Invoke("WaitForPlayWaterFlow", 0.5f);
 			});

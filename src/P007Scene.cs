@@ -705,8 +705,7 @@ public class P007Scene : PCookRoom
 		if(sender.CanDragMove)
 		{
 			// Candy is dropped at most once every s_candy_cd seconds, and only while the drag
-			// speed is above 20. TriggerCandy also increments mCandyNum, so each drop here counts
-			// twice toward the cap.
+			// speed is above 20. TriggerCandy counts each drop toward the cap.
 			if(Time.time - mLastTime > s_candy_cd && delta.magnitude > 20 && mCandyNum <= s_max_candy_num)
 			{
 				mLastTime = Time.time;
@@ -714,8 +713,6 @@ public class P007Scene : PCookRoom
 				TriggerCandy(sender.gameObject, sender.Tag - 1000);
 				
 				Common.PlaySoundEffect("P007:015");
-				
-				mCandyNum++;
 				
 				// bShowStraw guards the completion button, so the first candy or fruit placed
 				// offers the move to the straw step only once.
@@ -1377,9 +1374,7 @@ public class P007Scene : PCookRoom
 	}
 	
 	/// <summary>
-	/// Kettles are frozen first, then slid 1 unit along x in reverse order, 0.3 seconds apart. The
-	/// target is the localPosition plus an offset, but it is applied to the world "position"
-	/// property.
+	/// Kettles are frozen first, then slid 1 unit along world x in reverse order, 0.3 seconds apart.
 	/// </summary>
 	protected System.Collections.IEnumerator DisShowKettle()
 	{
@@ -1394,7 +1389,7 @@ public class P007Scene : PCookRoom
 		for(int i=0;i<mDragKettles.Count;i++)
 		{
 			TweenParms param = new TweenParms();
-			param.Prop("position",mDragKettles[mDragKettles.Count-i-1].transform.localPosition + new Vector3(-1f,0f,0f));
+			param.Prop("position",mDragKettles[mDragKettles.Count-i-1].transform.position + new Vector3(-1f,0f,0f));
 			HOTween.To(mDragKettles[mDragKettles.Count-i-1].transform, 1.2f, param);
 			yield return new WaitForSeconds(0.3f);
 		}
@@ -1539,6 +1534,14 @@ public class P007Scene : PCookRoom
 		{
 			HideDesktop(true, delegate 
 			{
+				foreach(GameObject pos in KettlesPos)
+				{
+					// The kettle anchor points are lowered by a fixed 0.7535 units once the glass
+					// is confirmed, which brings the kettles, still their children, down into
+					// pouring reach.
+					pos.transform.position -= new Vector3(0,0.7535f,0);
+				}
+				
 				foreach(LBDragRigidBody kettle in mDragKettles)
 				{
 					kettle.transform.parent = KettlePosRoot.transform;
@@ -1546,13 +1549,6 @@ public class P007Scene : PCookRoom
 					
 					kettle.GetComponent<Rigidbody>().isKinematic = false;
 					kettle.GetComponent<Rigidbody>().AddForce(0,-0.5f,0);
-				}
-				
-				foreach(GameObject pos in KettlesPos)
-				{
-					// The kettle anchor points are lowered by a fixed 0.7535 units once the glass
-					// is confirmed, which brings the kettles down into pouring reach.
-					pos.transform.position -= new Vector3(0,0.7535f,0);
 				}
 				Object.Destroy(TmpGlass.GetComponent<Rigidbody>());
 				
@@ -1781,7 +1777,7 @@ public class P007Scene : PCookRoom
 	protected void MoveCameraToPourJuicerPos()
 	{
 		TweenParms param = new TweenParms();
-		param.Prop("position",Camera.main.gameObject.transform.localPosition + new Vector3(-0.15f,0f,0f));
+		param.Prop("position",Camera.main.gameObject.transform.position + new Vector3(-0.15f,0f,0f));
 		param.OnComplete(delegate
 		{
 			

@@ -251,8 +251,8 @@ public class P008Scene : PCookRoom
         for (int i = 0; i < hits.Length; i++) {
             if (hits[i].collider.name.Contains("PR_CandyFruit") && hits[i].collider.tag == "Untagged") {
                 hitGameObject = hits[i].collider.gameObject;
-                // Freezes the fruit at the first suitable hit even if the 40-pixel check below
-                // then fails. Only the success path in OnStickTouchEnd unfreezes it.
+                // Freezes the fruit at the first suitable hit; if the 40-pixel check below then
+                // fails, its z lock alone is put back. On success OnStickTouchEnd unfreezes it.
                 hitGameObject.rigidbody.constraints = RigidbodyConstraints.FreezeAll;
                 hitPoint = hits[i].point;
                 ret = true;
@@ -264,8 +264,10 @@ public class P008Scene : PCookRoom
             Vector3 pos1 = Camera.main.WorldToScreenPoint(hitGameObject.rigidbody.worldCenterOfMass);
             pos1.z = 0f;
             touchPos.z = 0f;
-            if ((pos1 - touchPos).magnitude > 40f)
+            if ((pos1 - touchPos).magnitude > 40f) {
+                hitGameObject.rigidbody.constraints = RigidbodyConstraints.FreezePositionZ;
                 ret = false;
+            }
         }
  
         return ret;
@@ -676,9 +678,8 @@ public class P008Scene : PCookRoom
                     particles.loop = false;
                     particles.startColor = mFruitColor[ind];
                     // Undoes the FreezeAll set in CanPutStick, which froze the fruit while the
-                    // stick slid in. The fruit's FreezePositionZ is not restored, so it can now
-                    // drift in z.
-                    fruit.rigidbody.constraints = RigidbodyConstraints.None;
+                    // stick slid in, back to the fruit's own FreezePositionZ.
+                    fruit.rigidbody.constraints = RigidbodyConstraints.FreezePositionZ;
                     fruit.rigidbody.AddForce(Vector3.up * Random.Range(15f, 25f));
 
                     // The delay lets the hop and splash play before checking for sticks left to

@@ -104,7 +104,7 @@ public class P009Scene : PCookRoom {
         SaucePan = WJUtils.FindGameObjectByNameInAllChildren(Art,"PR_saucepan");
         Fluid = WJUtils.FindGameObjectByNameInAllChildren(SaucePan,"SC_Items_23");
         // Default water color; it matches the fallback saved by OnNotifyRecordGameData when no
-        // sauce was used.
+        // sauce was used, except for food 1007, whose color is set below.
         Fluid.GetComponent<Renderer>().material.color = new Color32(124, 250, 255, 255);
         mSmoke = WJUtils.FindGameObjectByNameInAllChildren(Art,"Smoke").GetComponent<ParticleSystem>();
         mSmoke.Stop();
@@ -593,9 +593,10 @@ public class P009Scene : PCookRoom {
     }
     protected override void OnNotifyRecordGameData () { 
         Color32 tmp;
-        // Sauce id 0 means no sauce was poured, so the default water color is saved.
+        // Sauce id 0 means no sauce was poured, so the starting water color is saved: the color
+        // taken over at start for food 1007, else the default one.
         if(mSauceEffect.SauceId == 0){
-            tmp = new Color32(124, 250, 255, 255);
+            tmp = Singleton<GameManager>.Instance.GetFood() == 1007 ? (Color32)mColor : new Color32(124, 250, 255, 255);
         }else{
             tmp = (Color32)mSauceEffect.QuerySauceColor(mSauceEffect.SauceId);
         }

@@ -170,6 +170,8 @@ public class P010Scene : PCookRoom {
 
 		// The scene always has exactly three slots and three end slots, named P01–P03, whatever
 		// mFruitCount is. mOils, mSprayOils and StickFruitPos are indexed by mCurrFruitID-1.
+		// Only slot 1 can be touched at first; each next slot is enabled once it is lowered into
+		// the pan, so fruits are coated in slot order and empty slots are never touched.
 		for(int i =1;i<=3;i++)
         {
 			StickFruitPos.Add(WJUtils.FindGameObjectByNameInAllChildren(_fruitPos,"P0"+i));
@@ -177,6 +179,7 @@ public class P010Scene : PCookRoom {
 			StickFruitPos[i-1].GetComponent<DragObject>().OnTouchBegin += OnStickFruitTouchBegin;
 			StickFruitPos[i-1].GetComponent<DragObject>().OnTouchEnd += OnStickFruitTouchEnd;
 			StickFruitPos[i-1].GetComponent<DragObject>().OnClick += OnStickFruitClick;
+			StickFruitPos[i-1].GetComponent<DragObject>().enabled = i==1;
 			mOils.Add(StickFruitPos[i-1].transform.FindChild("Oil_01").gameObject.GetComponent<ParticleSystem>());
 			mOils[i-1].Stop();
 			mSprayOils.Add(StickFruitPos[i-1].transform.FindChild("Oil_04").gameObject.GetComponent<ParticleSystem>());
@@ -407,9 +410,9 @@ public class P010Scene : PCookRoom {
 			switch(mCurrFruitID)
 			{
 			case 1:
-				// Fruit 1 hands over to the stick in slot 2 and fruit 2 to slot 3. This relies on
-				// the fruits being finished in slot order; mFruitCount only counts down and never
-				// picks the slot.
+				// Fruit 1 hands over to the stick in slot 2 and fruit 2 to slot 3. The fruits are
+				// finished in slot order, since only the slot in the pan can be touched;
+				// mFruitCount only counts down and never picks the slot.
 				MoveFruitStickToEndPos(StickFruitPos[0],StickFruitEndPos[0],()=>{
 					mFruitCount--;
 					if(mFruitCount>0){
@@ -420,9 +423,9 @@ public class P010Scene : PCookRoom {
 						ShowNextStep(true);
 					}
 					mWrapTime = 0f;
-					// mCurrFruitID is read when the tween completes, not when it starts, so a new
-					// touch during the half-second move would stop a different slot's drip.
-					mOils[mCurrFruitID-1].Stop();
+					// Each case stops its own slot's drip; mCurrFruitID is not read when the tween
+					// completes.
+					mOils[0].Stop();
 					Common.PlaySoundEffect("Common:009_1");
 				});
 				break;
@@ -436,7 +439,7 @@ public class P010Scene : PCookRoom {
 						ShowNextStep(false);
 					}
 					mWrapTime = 0f;
-					mOils[mCurrFruitID-1].Stop();
+					mOils[1].Stop();
 					Common.PlaySoundEffect("Common:009_1");
 				});
 				break;
@@ -445,7 +448,7 @@ public class P010Scene : PCookRoom {
 					mFruitCount--;
 					ShowNextStep(false);
 					mWrapTime = 0f;
-					mOils[mCurrFruitID-1].Stop();
+					mOils[2].Stop();
 					Common.PlaySoundEffect("Common:009_1");
 				});
 				break;
@@ -466,7 +469,7 @@ public class P010Scene : PCookRoom {
 			// After reaching StartPos, the next stick is lowered 0.16 into the pan over 0.3s.
 			parms.Prop("position",StartPos.transform.position+new Vector3(0f,-0.16f,0f));
 			parms.OnComplete(()=>{
-
+				fruitStick.GetComponent<DragObject>().enabled = true;
 			});
 			HOTween.To(fruitStick.transform,0.3f,parms);
 		});

@@ -741,7 +741,7 @@ public class P011Scene : PCookRoom {
             maskParentTrm = maskParentTrm.GetChild(mDrawIndex);
 			// Keeps drawing on the same board only while the hit board stays the same; a new board
 			// first only records a start point, so no line jumps across from the old one.
-			if (mCurDrawingboard != null && mCurDrawingboard.name == maskParentTrm.name)
+			if (mCurDrawingboard != null && mCurDrawingboard.transform == maskParentTrm)
 			{
                 // Fast strokes (over 15 units a frame) get a gap of a fifth of the distance;
                 // slower ones use 2. A 60-unit move gives 12.

@@ -131,9 +131,8 @@ public class P014Scene : P006Scene
         mDragMilk.OnTouchBegin += new LBDragRigidBody.EventDragRigidBody(OnMilkTouchBegin);
         mDragMilk.OnTouchEnd += new LBDragRigidBody.EventDragRigidBody(OnMilkTouchEnd);
         mDragMilk.OnMoving += new LBDragRigidBody.EventDragRigidBody(OnMilkMoving);
-        // MilkPos is read from the sugar's PourController, so milk and sugar move to the same pour
-        // spot.
-        MilkPos = mDragSugar.GetComponent<PourController>().PourPos;
+        // MilkPos is the milk's own pour spot, the one its PourController returns it to.
+        MilkPos = mDragMilk.GetComponent<PourController>().PourPos;
     }
     protected void OnSugarCompleted()
     {

@@ -443,6 +443,7 @@ public class P017Scene : PCookRoom
 
     void Update()
     {
+        mAddWaveDuration -= Time.deltaTime;
         if (currDrag != null)
         {
             // While a bottle's pour trigger is active, the bottle tilts to 45° about z; a new
@@ -879,7 +880,7 @@ public class P017Scene : PCookRoom
     protected void OnFluidCollision(ParticleSystem.CollisionEvent info)
     {
         // mAddWaveDuration gates how often a surface ripple is added; it is set to 0.3 after each
-        // ripple, so a ripple needs it to drop below zero again first.
+        // ripple, so a ripple needs Update to count it below zero again first.
         if (mAddWaveDuration < 0f)
         {
             // mFruitCount is 1 and only one kettle is created, so index 0 is always the jug in

@@ -150,8 +150,8 @@ public class P019Scene : PCookRoom
 				{
 					mIsFrying = false;
 					// After the second stage times out, the timer is restarted at 0.7 of the stage
-					// time; FakeChangeState then advances it 15x faster and marks the food damaged
-					// once it passes 0.71.
+					// time; FakeChangeState then advances it 15x faster, marks the food damaged
+					// once it passes 0.71 and stops.
 					mFryCurTime = mFryNextNeedTime * 0.7f;
 					InvokeRepeating ("FakeChangeState", 2.0f, 0.01f);
 				}
@@ -221,6 +221,7 @@ public class P019Scene : PCookRoom
 		{
 			DamageFood ();
 			mFoodDamaged = true;
+			CancelInvoke ("FakeChangeState");
 		}
 		
 		SetFoodState();
@@ -354,8 +355,9 @@ public class P019Scene : PCookRoom
 				mFoodDamaged = true;
 				CancelInvoke("FakeChangeState");
 				// This runs on every frame while w3 stays at or above 0.43, so the repeating
-				// invoke is re-registered each time SetFoodState runs.
-				InvokeRepeating ("FakeChangeState2", 3.5f, 0.01f);
+				// invoke is registered only when it is not already running.
+				if (!IsInvoking ("FakeChangeState2"))
+					InvokeRepeating ("FakeChangeState2", 3.5f, 0.01f);
 			}
 			break;
 		case FoodState.OverCooked:

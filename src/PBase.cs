@@ -371,9 +371,11 @@ public abstract class PBase : MonoBehaviour
             }
         }
 
-        // The new collider's mesh is the children's collider meshes combined.
-        target.AddComponent<MeshCollider>().sharedMesh = new Mesh();
-        target.GetComponent<MeshCollider>().sharedMesh.CombineMeshes(array);
+        // The new collider's mesh is the children's collider meshes combined, before it is assigned:
+        // a MeshCollider bakes its shape when sharedMesh is set.
+        Mesh mesh = new Mesh();
+        mesh.CombineMeshes(array);
+        target.AddComponent<MeshCollider>().sharedMesh = mesh;
         return target.GetComponent<MeshCollider>();
     }
 }

@@ -163,9 +163,9 @@ public class PCookRoom : PBase {
 			Common.PlaySoundEffect("Common:001");
 			
 			HOTween.To(mDesktopTarget.transform, s_switch_duration, "localPosition", Vector3.zero, false, EaseType.EaseOutBack, 0.0f);
-			// The opening tilt is start rotation * X(-2°); closing uses * X(+2°). It is applied
-			// relative to the saved rotation, not the current one, so repeated toggles do not add
-			// up.
+			// The opening tilt is start rotation * X(mCameraRotateX); closing goes back to the start
+			// rotation. It is applied relative to the saved rotation, not the current one, so
+			// repeated toggles do not add up.
 			HOTween.To(Camera.main.transform, s_switch_duration, "localRotation", mStartCameraRotation * Quaternion.Euler(mCameraRotateX, 0.0f, 0.0f), false, EaseType.EaseOutBack, 0.0f);
 			param.Prop("localPosition", new Vector3(-72.0f, 144.0f, -200.0f));
 			param.Prop("localRotation", new Vector3(0.0f, 90.0f, 0.0f));
@@ -190,7 +190,7 @@ public class PCookRoom : PBase {
 			Common.StopSoundEffect ("Common:001");
 			Common.PlaySoundEffect("Common:001");
 			HOTween.To(mDesktopTarget.transform, s_switch_duration, "localPosition", new Vector3(0.0f, s_min_desktop_height, 0.0f), false, EaseType.EaseInBack, 0.0f);
-			HOTween.To(Camera.main.transform, s_switch_duration, "localRotation", mStartCameraRotation * Quaternion.Euler(-mCameraRotateX, 0.0f, 0.0f), false, EaseType.EaseInBack, 0.0f);
+			HOTween.To(Camera.main.transform, s_switch_duration, "localRotation", mStartCameraRotation, false, EaseType.EaseInBack, 0.0f);
 			param.Prop("localRotation", new Vector3(0.0f, 90.0f, 0.0f));
 			param.OnComplete(() => {
 				mDesktopSwitch.GetComponent<UISprite>().spriteName = "BtnTool";
@@ -509,10 +509,10 @@ public class PCookRoom : PBase {
 	
 	protected bool OnTouchSwitchButtonEnd(DragObject sender) {	
 		// A release counts as a tap only if the finger stayed within 30 NGUI units and no switch
-		// is in progress.
+		// is in progress. A running switch keeps its tweens, so its completion still runs.
 		if(mdtIsMoved == false && mdtIsSwitching == false) {
 			SwitchDesktop();
-		} else {
+		} else if(mdtIsSwitching == false) {
 			HOTween.Kill(sender.transform);
 		}
 		

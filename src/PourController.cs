@@ -114,11 +114,11 @@ public class PourController : MonoBehaviour
         {
             mSpeed.y = 0.0f;
         }
-        // Example: mSpeed.y = 8 with mHeightFactor = 80 gives y = mDragPos.y + 0.1 and a Z tilt of
-        // 24 degrees.
+        // Example: mSpeed.y = 8 with mHeightFactor = 80 gives y = current y + mDragPos.y + 0.1 and a
+        // Z tilt of 24 degrees.
         MoveToPourPos(mDrag.gameObject, 
                       new Vector3(mDrag.gameObject.transform.position.x + mDragPos.x,
-                                  mDragPos.y + mSpeed.y /mHeightFactor,
+                                  mDrag.gameObject.transform.position.y + mDragPos.y + mSpeed.y /mHeightFactor,
                                   mDrag.gameObject.transform.position.z + mDragPos.z),
                       new Vector3(0, 0, mSpeed.y * 3f));
     }

@@ -115,9 +115,8 @@ public class PourLeftWaterController : PourController
                 }
             }
         }
-        // Between -25 and 0 everything stops. The -25 to -15 overlap with the pour range keeps
-        // short tilts from flickering the effects.
-        if (NGUIMath.WrapAngle(mDrag.gameObject.transform.localEulerAngles.z) > -25f)
+        // Between -15 and 0, above the pour range, everything stops.
+        if (NGUIMath.WrapAngle(mDrag.gameObject.transform.localEulerAngles.z) > -15f)
         {
             if (NGUIMath.WrapAngle(mDrag.gameObject.transform.localEulerAngles.z) < 0)
             {

@@ -1818,7 +1818,7 @@ public class SoundTemplate{
 
             t = new SoundTemplate();
             t.key = "P021:001";
-            t.Name = "Voice_001_230";
+            t.Name = "Voice_001_30";
             t.Delay = 0f;
             t.IsLoop = false;
             t.Volume = 1f;

@@ -15,6 +15,7 @@ public class StagePerformer
     public void Clear()
     {
         mCurStage = null;
+        mNextStage = "None";
         mStages.Clear();
     }
 

@@ -29,6 +29,8 @@ public class DataTests
 		Assert.Equal("b2", home.CompressCRC);
 		Assert.Equal("c3", copy.ResMainfest["audio/title"].UncompressCRC);
 		Assert.Equal(string.Empty, new AssetsBundleMainfest().ToJson());
+		copy.Serialize(new AssetsBundleMainfest().ToJson());
+		Assert.Empty(copy.ResMainfest);
 	}
 
 	[Fact]
@@ -52,6 +54,10 @@ public class DataTests
 		performer.SetNextStage("Enter");
 		performer.Update();
 		performer.SetNextStage("None");
+		Assert.Equal("None", performer.GetCurStage());
+		performer.SetNextStage("Sit");
+		performer.Clear();
+		performer.Update();
 		Assert.Equal("None", performer.GetCurStage());
 		// TickTime counts Time.deltaTime of the last frame (0.05 s) and starts again at each entry.
 		Assert.Equal(new[] { "enter Enter after None at 0", "update Enter 0.05", "exit Enter",
