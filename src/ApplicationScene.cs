@@ -119,6 +119,6 @@ public class ApplicationScene : WJApplication {
 		WJUtils.SyncHuaWeiStorePlist();
 		WJUtils.UpdateMoreGameData(Common.THIS_APP_ID);
 		WJUtils.CheckRatingOnStartup(Common.RATE_TITLE,Common.RATE_MESSAGE,Common.RATE_URL,Common.RATE_NEW_VERSION_RATE_AGAIN);
-		WJUtils.PrepareAdsFullScreen(Common.GOODLE_ADS_ID_INTERSTITIAL);
+		WJUtils.PrepareAdsFullScreen(Common.GOOGLE_ADS_ID_INTERSTITIAL);
 	}
 }

@@ -17,15 +17,15 @@ public class AssetsBundleMainfest {
 		if(ResMainfest.Count > 0) {
 			LitJson.JsonData data = new LitJson.JsonData();
 			foreach(KeyValuePair<string, ResVersion> kv in ResMainfest) {
-				LitJson.JsonData data2 = new LitJson.JsonData();
-				data2["Path"] = kv.Key;
-				data2["Version"] = kv.Value.Version;
-				data2["UncompressCRC"] = kv.Value.UncompressCRC;
-				data2["CompressCRC"] = kv.Value.CompressCRC;
+				LitJson.JsonData entry = new LitJson.JsonData();
+				entry["Path"] = kv.Key;
+				entry["Version"] = kv.Value.Version;
+				entry["UncompressCRC"] = kv.Value.UncompressCRC;
+				entry["CompressCRC"] = kv.Value.CompressCRC;
 				
 				// Add turns data into a JSON array of {Path, Version, UncompressCRC, CompressCRC}
 				// objects.
-				data.Add(data2);
+				data.Add(entry);
 			}
 			
 			return data.ToJson();

@@ -19,18 +19,18 @@ public class ClockHand : MonoBehaviour
 	
 	void Tick ()
 	{
-		int curHour = 0;
+		int curValue = 0;
 		if (HandType == eHandType.Hour) {
-			curHour = System.DateTime.Now.Hour;
+			curValue = System.DateTime.Now.Hour;
 			// 30° per hour, negative to turn clockwise; 15 gives -450°, the same as 3. Minutes
 			// don't move the hour hand.
-			transform.localRotation = Quaternion.Euler (0, 0, -30 * curHour);
+			transform.localRotation = Quaternion.Euler (0, 0, -30 * curValue);
 		} else if (HandType == eHandType.Minute) {
-			curHour = System.DateTime.Now.Minute;
-			transform.localRotation = Quaternion.Euler (0, 0, -6 * curHour);
+			curValue = System.DateTime.Now.Minute;
+			transform.localRotation = Quaternion.Euler (0, 0, -6 * curValue);
 		} else {
-			curHour = System.DateTime.Now.Second;
-			transform.localRotation = Quaternion.Euler (0, 0, -6 * curHour);
+			curValue = System.DateTime.Now.Second;
+			transform.localRotation = Quaternion.Euler (0, 0, -6 * curValue);
 		}
 	}
 }

@@ -22,7 +22,7 @@ public class Common
 	public const string THIS_APP_STORE_URL = "market://details?id=com.torvilor.dessertshop";
 	public const string THIS_APP_STORE_URL_LONG = "https://play.google.com/store/apps/details?id=com.torvilor.dessertshop";
 	public const string GOOGLE_ADS_ID = "YOUR_ADMOB_BANNER_ID";
-	public const string GOODLE_ADS_ID_INTERSTITIAL = "YOUR_ADMOB_INTERSTITIAL_ID";
+	public const string GOOGLE_ADS_ID_INTERSTITIAL = "YOUR_ADMOB_INTERSTITIAL_ID";
 	public const string EMAIL_FEEDBACK = "contact@studio.example|关于 甜蜜厨房 的反馈!(Android) V";
 	public const string EMAIL_SHARE = "|甜蜜厨房!|找到一个很好玩的儿童游戏，赶快下载下来玩玩吧!\n\n 这是下载地址: market://details?id=com.torvilor.dessertshop|";
 	public const string RATE_TITLE = "";
@@ -111,8 +111,7 @@ public class Common
 	}
 
 	public static Vector2 GetAdsRealSizeNgui() {
-		Vector2 sz = WJUtils.Pixel2Ngui(GetAdsRealSize());
-		return sz;
+		return WJUtils.Pixel2Ngui(GetAdsRealSize());
 	}
 
 	public static bool IsAdsRemoved() {
@@ -139,7 +138,7 @@ public class Common
 		if(bAdsOpenning) {
 			//Mask Show
 			Common.AdsPosition pos = GetAdsLastPos();
-			Vector2 v = GetAdsRealSizeNgui();
+			Vector2 nguiSize = GetAdsRealSizeNgui();
 			// Creates the mask once and reuses it by name; it sits 400 units back on z.
 			if(!goMask) {
 				goMask = NGUITools.AddChild(uiroot, Resources.Load("UI/Base/Prefabs/AdsMask") as GameObject);
@@ -150,7 +149,7 @@ public class Common
 			UIAnchor uianchor = goMask.GetComponent<UIAnchor>();
 			UISprite sp = goMask.GetComponent<UISprite>();
 			// Height also blends 60/40 toward the banner height, the same as the anchor offsets.
-			sp.SetDimensions(1536, (int)(sp.height * 0.6f + 0.4f * v.y));
+			sp.SetDimensions(1536, (int)(sp.height * 0.6f + 0.4f * nguiSize.y));
 			if(pos == AdsPosition.Bottom) {
 				uianchor.side = UIAnchor.Side.Bottom;
 				sp.pivot = UIWidget.Pivot.Bottom;
@@ -229,12 +228,12 @@ public class Common
 	/// </summary>
 	public static String GetProductPriceByIapId(List<object> productInfoList, String iapId)
 	{
-		foreach (object obj in productInfoList)
+		foreach (object productInfo in productInfoList)
 		{
-			Dictionary<string,object> objDic = (Dictionary<string,object>)obj;
-			if((String)objDic["productID"] == iapId)
+			Dictionary<string,object> infoDic = (Dictionary<string,object>)productInfo;
+			if((String)infoDic["productID"] == iapId)
 			{
-				return (String)objDic["productPrice"];
+				return (String)infoDic["productPrice"];
 			}
 		}
 		return "unknown";

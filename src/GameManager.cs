@@ -229,9 +229,9 @@ public class GameManager : Singleton<GameManager>
     {
         if (ResultContainer == null)
         {
-            var gb = new GameObject("_ResultContainer");
+            var container = new GameObject("_ResultContainer");
             // Kept across scene loads so dishes made in step scenes survive until served.
-            UnityEngine.Object.DontDestroyOnLoad(gb);
+            UnityEngine.Object.DontDestroyOnLoad(container);
         }
            
     }
@@ -301,7 +301,7 @@ public class GameManager : Singleton<GameManager>
     /// <param name="count">Count.</param>
     public bool AddHeart(int count = 1)
     {
-        bool bout = false;
+        bool leveledUp = false;
         int hc = HeartCount;
         hc += count;
 
@@ -328,7 +328,7 @@ public class GameManager : Singleton<GameManager>
             {
                 OnChefLevelUp(ChefLevel, HeartCount);
             }
-            bout = true;
+            leveledUp = true;
         }
         else
         {
@@ -339,7 +339,7 @@ public class GameManager : Singleton<GameManager>
             }
         }
 
-        return bout;
+        return leveledUp;
 
     }
     #endregion

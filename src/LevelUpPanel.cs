@@ -37,9 +37,9 @@ public class LevelUpPanel : PopupBoxBase
   public static LevelUpPanel Popup(bool isLevelup, PopupBoxBase.EventPopupBoxBase onHideOver)
 	{
     GameObject parent = GameObject.Find("UI Root/Screen_Center");
-    GameObject obj = WJUtils.InstantiatePrefab("UI/Base/Prefabs/LevelUpPanel", parent, true);
+    GameObject go = WJUtils.InstantiatePrefab("UI/Base/Prefabs/LevelUpPanel", parent, true);
     
-    LevelUpPanel panel = obj.AddComponent<LevelUpPanel>();
+    LevelUpPanel panel = go.AddComponent<LevelUpPanel>();
     panel.IsLevelUp = isLevelup;
     // Subscribe before Show so the handler is in place whenever the hide happens.
     panel.OnHideOver += onHideOver;
@@ -118,7 +118,7 @@ public class LevelUpPanel : PopupBoxBase
         mLevelIcons[mLevel - 1].fillAmount = (float)Singleton<GameManager>.Instance.HeartCount / (float)LevelUpTemplate.Tem(mLevel.ToString()).HeartCount;
     }
 
-    for (int i = mLevel + 1; i <= 4; i++)
+    for (int i = mLevel + 1; i <= s_maxLevelIconNum; i++)
     {
         lab = WJUtils.FindGameObjectByNameInAllChildren(gameObject, "up_0" + i + "_lab").GetComponent<UILabel>();
         lab.text = "?";

@@ -190,10 +190,10 @@ public class LockObject : MonoBehaviour
     }
   }
 
-  protected void Watching(bool b)
+  protected void Watching(bool watching)
   {
     HOTween.Kill(transform);
-    if (b)
+    if (watching)
     {
       HOTween.To(transform, 0.3f, "localScale", mScale * 1.15f, false, EaseType.EaseOutBack, 0f);
     }

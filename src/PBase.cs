@@ -64,17 +64,17 @@ public abstract class PBase : MonoBehaviour
     protected virtual void SuperStart()
     {
         InvokeRepeating("OnCheckAdTimer", 0.1f, 0.5f);
-        Camera component = GameObject.Find("UI Root/Camera").GetComponent<Camera>();
+        Camera uiCamera = GameObject.Find("UI Root/Camera").GetComponent<Camera>();
         // The UI camera keeps a clip range of -10 to 10 on each start.
-        component.nearClipPlane = -10f;
-        component.farClipPlane = 10f;
+        uiCamera.nearClipPlane = -10f;
+        uiCamera.farClipPlane = 10f;
     }
 
     protected virtual void InitGame()
     {
         Store.OnStorePurchasedCallback += OnNotityPurchased;
-        // Page 0 shows no ads.
-        if (GetPageNum() != 0)
+        // Home shows no ads.
+        if (GetPageNum() != PageNumber.Home)
         {
             ShowAds();
         }
@@ -98,8 +98,8 @@ public abstract class PBase : MonoBehaviour
         mEventMask.name = "Event Mask";
         mEventMask.depth = 999;
         mEventMask.gameObject.SetActive(true);
-        UIWidget uIWidget = NGUITools.AddChild<UIWidget>(mEventMask.gameObject);
-        uIWidget.gameObject.AddComponent<BoxCollider>().size = new Vector3(9999f, 9999f);
+        UIWidget widget = NGUITools.AddChild<UIWidget>(mEventMask.gameObject);
+        widget.gameObject.AddComponent<BoxCollider>().size = new Vector3(9999f, 9999f);
         // Every 0.3 seconds the mask is checked; it is hidden and the polling stops the first time
         // IsLoading is false.
         InvokeRepeating("OnIsLoadingCheck", 0.3f, 0.3f);
@@ -113,9 +113,9 @@ public abstract class PBase : MonoBehaviour
         }
 
         string path = "UI/Base/Prefabs/Snapshot";
-        GameObject gameObject = NGUITools.AddChild(GameObject.Find("UI Root"), Resources.Load(path) as GameObject);
-        gameObject.name = "Snapshot";
-        mSnapshot = gameObject.GetComponent<Snapshot>();
+        GameObject go = NGUITools.AddChild(GameObject.Find("UI Root"), Resources.Load(path) as GameObject);
+        go.name = "Snapshot";
+        mSnapshot = go.GetComponent<Snapshot>();
         mSnapshot.OnClickClose += OnSnapshotClickClose;
     }
 
@@ -149,11 +149,11 @@ public abstract class PBase : MonoBehaviour
 
     private void LateUpdate()
     {
-        // Back key: page 0 calls a native action, Main goes to Home, any other page goes to Main;
+        // Back key: Home calls a native action, Main goes to Home, any other page goes to Main;
         // ignored while loading.
         if (Input.GetKeyUp(KeyCode.Escape) && !IsLoading)
         {
-            if (GetPageNum() == 0)
+            if (GetPageNum() == PageNumber.Home)
             {
                 WJUtils.CallAction_Void(16, string.Empty);
             }
@@ -241,10 +241,10 @@ public abstract class PBase : MonoBehaviour
     protected virtual void OnNotifySnapshotBefore()
     {
         HideAds();
-        GameObject gameObject = WJUtils.FindGameObjectByNameInAllChildren(GameObject.Find("UI Root"), "AdsMask");
-        if (gameObject != null)
+        GameObject adsMask = WJUtils.FindGameObjectByNameInAllChildren(GameObject.Find("UI Root"), "AdsMask");
+        if (adsMask != null)
         {
-            gameObject.SetActive(false);
+            adsMask.SetActive(false);
         }
 
         SetSceneTouchEnable(false);
@@ -252,10 +252,10 @@ public abstract class PBase : MonoBehaviour
 
     protected virtual void OnNotifySnapshotAfter()
     {
-        GameObject gameObject = WJUtils.FindGameObjectByNameInAllChildren(GameObject.Find("UI Root"), "AdsMask");
-        if (gameObject != null)
+        GameObject adsMask = WJUtils.FindGameObjectByNameInAllChildren(GameObject.Find("UI Root"), "AdsMask");
+        if (adsMask != null)
         {
-            gameObject.SetActive(true);
+            adsMask.SetActive(true);
         }
 
         SetSceneTouchEnable(true);
@@ -277,10 +277,10 @@ public abstract class PBase : MonoBehaviour
     protected void FixedToScreenEdge(string name, bool isLeft, float offset = 0.15f)
     {
         Vector3 pos;
-        GameObject gameObject = GameObject.Find(name);
+        GameObject go = GameObject.Find(name);
         pos = Camera.main.ScreenToWorldPoint(new Vector3((float)(isLeft ? 0 : Screen.width), 0f, Camera.main.nearClipPlane));
-        gameObject.transform.position = pos + Camera.main.transform.right * (float)(isLeft ? -1 : 1) * offset;
-        gameObject.transform.LookAt(gameObject.transform.position + (pos - Camera.main.transform.position), Camera.main.transform.up);
+        go.transform.position = pos + Camera.main.transform.right * (float)(isLeft ? -1 : 1) * offset;
+        go.transform.LookAt(go.transform.position + (pos - Camera.main.transform.position), Camera.main.transform.up);
     }
 
     protected void SetSceneTouchEnable(bool enable)
@@ -323,19 +323,19 @@ public abstract class PBase : MonoBehaviour
 
     protected void OpenTheMultiTouch()
     {
-        UICamera[] array = UnityEngine.Object.FindObjectsOfType<UICamera>();
-        for (int i = 0; i < array.Length; i++)
+        UICamera[] cameras = UnityEngine.Object.FindObjectsOfType<UICamera>();
+        for (int i = 0; i < cameras.Length; i++)
         {
-            array[i].allowMultiTouch = true;
+            cameras[i].allowMultiTouch = true;
         }
     }
 
     protected void CloseTheMultiTouch()
     {
-        UICamera[] array = UnityEngine.Object.FindObjectsOfType<UICamera>();
-        for (int i = 0; i < array.Length; i++)
+        UICamera[] cameras = UnityEngine.Object.FindObjectsOfType<UICamera>();
+        for (int i = 0; i < cameras.Length; i++)
         {
-            array[i].allowMultiTouch = false;
+            cameras[i].allowMultiTouch = false;
         }
     }
 
@@ -354,27 +354,27 @@ public abstract class PBase : MonoBehaviour
 
     protected MeshCollider CombineAllMeshCollider(GameObject target, bool destroyRigidbody = true)
     {
-        MeshCollider[] componentsInChildren = target.GetComponentsInChildren<MeshCollider>();
-        CombineInstance[] array = new CombineInstance[componentsInChildren.Length];
-        for (int i = 0; i < componentsInChildren.Length; i++)
+        MeshCollider[] colliders = target.GetComponentsInChildren<MeshCollider>();
+        CombineInstance[] combineInstances = new CombineInstance[colliders.Length];
+        for (int i = 0; i < colliders.Length; i++)
         {
-            array[i].mesh = componentsInChildren[i].sharedMesh;
+            combineInstances[i].mesh = colliders[i].sharedMesh;
             // Each child mesh is brought into target's local space so the combined collider keeps
             // the children's world placement.
-            array[i].transform = target.transform.worldToLocalMatrix * componentsInChildren[i].transform.localToWorldMatrix;
+            combineInstances[i].transform = target.transform.worldToLocalMatrix * colliders[i].transform.localToWorldMatrix;
             // Destroy only takes effect at the end of the frame, so the collider's Rigidbody can
             // still be looked up on the next line.
-            UnityEngine.Object.Destroy(componentsInChildren[i]);
-            if ((bool)componentsInChildren[i].GetComponent<Rigidbody>() && destroyRigidbody)
+            UnityEngine.Object.Destroy(colliders[i]);
+            if ((bool)colliders[i].GetComponent<Rigidbody>() && destroyRigidbody)
             {
-                UnityEngine.Object.Destroy(componentsInChildren[i].GetComponent<Rigidbody>());
+                UnityEngine.Object.Destroy(colliders[i].GetComponent<Rigidbody>());
             }
         }
 
         // The new collider's mesh is the children's collider meshes combined, before it is assigned:
         // a MeshCollider bakes its shape when sharedMesh is set.
         Mesh mesh = new Mesh();
-        mesh.CombineMeshes(array);
+        mesh.CombineMeshes(combineInstances);
         target.AddComponent<MeshCollider>().sharedMesh = mesh;
         return target.GetComponent<MeshCollider>();
     }

@@ -118,39 +118,39 @@ public class PopupMenu : MonoBehaviour
 	/// </summary>
 	public void OnPopupMenuClick(LBPopupMenu popupMenu)
 	{
-		string tag = UIButton.current.name;
-		if(tag == "but_pic"){
+		string buttonName = UIButton.current.name;
+		if(buttonName == "but_pic"){
 			// The menu is closed without the flag the mask-touch close passes, so the photo is not
 			// taken with the menu open.
 			LBPopupMenu.Current.CloseMenu(false);
 			if(this.OnClickTakePhoto != null) this.OnClickTakePhoto();
-		}else if(tag == "but_home"){
+		}else if(buttonName == "but_home"){
 			Common.PlaySoundEffect("Common:button");
 			if(this.OnClickGoHome != null)	this.OnClickGoHome();
 		}
-		else if(tag == "but_store")
+		else if(buttonName == "but_store")
 		{
 			Store.ShowDialog(false, false);
             LBPopupMenu.Current.CloseMenu(false);
 		}
-		else if(tag == "but_meue")
+		else if(buttonName == "but_meue")
 		{
 			Common.PlaySoundEffect("Common:button");
 		}
-		else if(tag == "but_mgame")
+		else if(buttonName == "but_mgame")
 		{
 			WJUtils.ShowMoreGameDialog("YOUR_MORE_GAMES_APP_ID",
 			                           "market://search?q=libiitech&c=apps");
 		}
-		else if(tag == "but_info")
+		else if(buttonName == "but_info")
 		{
 			InfoDialog.ShowDialog();
 		}
-		else if(tag == "but_app")
+		else if(buttonName == "but_app")
 		{
 			InfoDialog.ShowDialog();
         }   
-        else if (tag == "but_gamecenter")
+        else if (buttonName == "but_gamecenter")
         {
             Common.PlaySoundEffect("Common:button");
             WJUtils.GameCenterShowLeaderBoard();

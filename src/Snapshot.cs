@@ -11,8 +11,8 @@ public class Snapshot : MonoBehaviour
 	/// </summary>
 	void OnSnapshotButtonClick()
 	{
-		string tag = UIButton.current.name;
-		if(tag == "ButtonShare")
+		string buttonName = UIButton.current.name;
+		if(buttonName == "ButtonShare")
 		{
 			ParentalControl.Popup(delegate(bool IsPassed) {
 				if(IsPassed){
@@ -23,7 +23,7 @@ public class Snapshot : MonoBehaviour
 				}
 			});
 		}
-		else if(tag == "ButtonEmail")
+		else if(buttonName == "ButtonEmail")
 		{
 			ParentalControl.Popup(delegate(bool IsPassed) {
 				if(IsPassed){
@@ -36,12 +36,12 @@ public class Snapshot : MonoBehaviour
 				}
 			});
 		}
-		else if(tag == "ButtonPhotos")
+		else if(buttonName == "ButtonPhotos")
 		{
 			Common.PlaySoundEffect("Common:button");
 			WJUtils.SaveLastScreenshotToSystemAlbum("DessertShop");
 		}
-		else if(tag == "ButtonClose")
+		else if(buttonName == "ButtonClose")
 		{
 			Common.PlaySoundEffect("Common:close");
 			if(OnClickClose != null) OnClickClose();

@@ -72,15 +72,15 @@ public class SoundTemplate{
         // The list follows the dictionary's enumeration order, not key or step order. A caller
         // that needs a sequence has to sort it.
         List<SoundTemplate> list = new List<SoundTemplate>();
-        foreach(var w in msData)
+        foreach(var pair in msData)
         {
             // Appending ':' to the stored key lets a full key match itself. "Common:009" becomes
             // "Common:009:", which starts with "Common:009:". Without it a complete key passed in
             // would never match, because k always ends in ':'. StartsWith(string) compares using
             // the current culture's rules.
-            if ((w.Key.ToString() + ":").StartsWith(k))
+            if ((pair.Key.ToString() + ":").StartsWith(k))
             {
-                list.Add(w.Value);
+                list.Add(pair.Value);
             }
         }
         return list;

@@ -31,10 +31,10 @@ public class StagePerformer
 
             // Saved and restored because OnNotifyExit may call SetNextStage; the earlier requested
             // target still wins.
-            string last = mNextStage;
+            string next = mNextStage;
             if (mCurStage != null) mCurStage.OnNotifyExit();
 
-            mNextStage = last;
+            mNextStage = next;
             mCurStage = mStages[mNextStage];
             mNextStage = "None";
 
