@@ -31,8 +31,7 @@ public class CameraEffect : MonoBehaviour {
             x_offset = 1f/Textures_X*x;
             y_offset = 1f/Textures_Y*y;
 
-            Vector2 textureOffset = new Vector2(x_offset, y_offset);
-            material.mainTextureOffset = textureOffset;
+            material.mainTextureOffset = new Vector2(x_offset, y_offset);
             material.SetFloat("_RefractTexTiling", UnityEngine.Random.Range(0.6f, 1.2f));
 
             HOTween.To(material, 1f, "color", new Color (1f,1f,1f,1f));

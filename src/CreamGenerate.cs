@@ -16,8 +16,8 @@ public class CreamGenerate : MonoBehaviour
     public static CreamGenerate Generate(int id, string targetName, bool isCollision = false)
     {
         // The cream is parented under the scene object named Art, so that object must exist.
-        GameObject obj = WJUtils.InstantiatePrefab("Entity/Items/Prefab/PR_Cream", GameObject.Find("Art"), true);
-        CreamGenerate creamObj = obj.AddComponent<CreamGenerate>();
+        GameObject go = WJUtils.InstantiatePrefab("Entity/Items/Prefab/PR_Cream", GameObject.Find("Art"), true);
+        CreamGenerate creamObj = go.AddComponent<CreamGenerate>();
         creamObj.Id = id;
         creamObj.TargetName = targetName;
         creamObj.IsCollision = isCollision;

@@ -40,11 +40,11 @@ public class CutHint : MonoBehaviour {
 
 
         #region Set point on ngui;
-        Vector3 pos_2 = Camera.main.WorldToScreenPoint(_3d_posInWorld);//将世界坐标转换为屏幕坐标
+        Vector3 pos = Camera.main.WorldToScreenPoint(_3d_posInWorld);//将世界坐标转换为屏幕坐标
         // Depth is dropped so the point lands on the UI camera's plane.
-        pos_2.z = 0;
-        pos_2 = UICamera.mainCamera.ScreenToWorldPoint(pos_2);//将屏幕坐标转换为Ngui坐标
-        ch.transform.position = pos_2;
+        pos.z = 0;
+        pos = UICamera.mainCamera.ScreenToWorldPoint(pos);//将屏幕坐标转换为Ngui坐标
+        ch.transform.position = pos;
         #endregion
 
         return ch;
@@ -61,10 +61,10 @@ public class CutHint : MonoBehaviour {
 
 
         // Only the start point is draggable; the end point just reacts to the drag.
-        DragObject db = mStartPoint.GetComponent<DragObject>();
-        db.OnTouchBegin += new DragObject.EventTouchBegin(OnTouchStartPointBegin);
-        db.OnTouchEnd += new DragObject.EventTouchEnd(OnTouchStartPointEnd);
-        db.OnMoving += OnStartPointMoving;
+        DragObject drag = mStartPoint.GetComponent<DragObject>();
+        drag.OnTouchBegin += new DragObject.EventTouchBegin(OnTouchStartPointBegin);
+        drag.OnTouchEnd += new DragObject.EventTouchEnd(OnTouchStartPointEnd);
+        drag.OnMoving += OnStartPointMoving;
        
         
         // All three sprites start hidden; Start fades in the start point and its outer ring only.

@@ -32,12 +32,12 @@ public class DrinkCup : MonoBehaviour
 		
 		// Wraps the straw in a new parent at its old spot, so the 10 degree tilt stays on the
 		// child while the parent is turned toward the guest and tweened back to zero.
-		GameObject _new = new GameObject("StrawRoot");
-		WJUtils.AddChild(this.StrawRoot.transform.parent.gameObject, _new, true);
-		_new.transform.localPosition = this.StrawRoot.transform.localPosition;
-		WJUtils.AddChild(_new, this.StrawRoot, true);
+		GameObject _newRoot = new GameObject("StrawRoot");
+		WJUtils.AddChild(this.StrawRoot.transform.parent.gameObject, _newRoot, true);
+		_newRoot.transform.localPosition = this.StrawRoot.transform.localPosition;
+		WJUtils.AddChild(_newRoot, this.StrawRoot, true);
 		StrawRoot.transform.localRotation = Quaternion.Euler (10, 0, 0);
-		this.StrawRoot = _new;
+		this.StrawRoot = _newRoot;
 		
 		// Empty marker at the pipe's rest position; the pipe returns here when drinking stops.
 		PipePos = new GameObject("PipePos");

@@ -255,8 +255,7 @@ public class Guest : Character
 			// projected onto a plane 2 units in front of the lens, and the head looks at that
 			// point.
 			touchPos.z = sLookAtClipPlane;
-			Vector3 pos = Camera.main.ScreenToWorldPoint(touchPos);
-			targetPos = pos;
+			targetPos = Camera.main.ScreenToWorldPoint(touchPos);
 			// A live touch keeps the return buffer at zero, so on release the head eases back to
 			// the camera from a standstill instead of snapping.
 			mReHeadBuffer = 0f;

@@ -24,7 +24,7 @@ public class KettleController : MonoBehaviour
 	protected float mMaxHeight = 0.115f;//最高液面
 	protected float mCurHeight = 0.115f;//当前液面
 	protected float mDeltaHeight = 0.0005f;//液面减少量
-	protected float mDuration = 0.28f;//液面下降动画时间
+	protected float mLiquidLeft = 0.28f;//剩余液量
 	public float mStartRotationZ = 30f;//液面下降的起始角度
 	protected float mEmitSpeed = 15f;//水滴下落的速率
 
@@ -68,7 +68,7 @@ public class KettleController : MonoBehaviour
 
 		// Drag comes back 0.65 s later so a touch still held from the last pour is not picked up.
 		Invoke("DelayEnableDrag", 0.65f);
-		mDuration = 0.245f;
+		mLiquidLeft = 0.245f;
 		mCompleted = false;
 		mMaxHeight = 0.115f;
 		mLastHeight = float.MaxValue;
@@ -228,12 +228,12 @@ public class KettleController : MonoBehaviour
 
 	protected void ObjectMoveEvent()
 	{
-		// mDuration works as the amount of liquid left: each pouring physics step uses 0.0012.
+		// mLiquidLeft is the amount of liquid left: each pouring physics step uses 0.0012.
 		// Reset's 0.245 lasts about 204 steps.
-		if(mDuration > 0f)
+		if(mLiquidLeft > 0f)
 		{
 			mDrag.transform.localEulerAngles += new Vector3(0f, 0f, mDeltaAngle);
-			mDuration -= mDeltaHeight * 2.4f;
+			mLiquidLeft -= mDeltaHeight * 2.4f;
 			if(!mWaterEffect.enableEmission )
 			{
 				Invoke("DelayEnableEffect", 0.1f);

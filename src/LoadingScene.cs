@@ -43,9 +43,9 @@ public class LoadingScene : MonoBehaviour {
 		// object "001" to "004".
 		int index = Random.Range(1,5);
 		for(int i=1;i<=4;i++) {
-			GameObject obj = GameObject.Find("00" + i);
-			if(obj != null) {
-				obj.SetActive(index == i);
+			GameObject decoration = GameObject.Find("00" + i);
+			if(decoration != null) {
+				decoration.SetActive(index == i);
 			}
 		}
 	}

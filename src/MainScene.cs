@@ -125,12 +125,12 @@ public class MainScene : PBase
         HOTween.To(go.renderer.material, duration, "color", color, false, EaseType.Linear, 0);
     }
 
-    protected void ShowNearMask(bool b)
+    protected void ShowNearMask(bool show)
     {
         // The "near" cover is reset to 70% black each time, so later colour tweens on it do not
         // carry over.
         GameObject nearGo = WJUtils.FindGameObjectByNameInAllChildren(GameObject.Find("Art/DarkCover"), "near");
-        nearGo.SetActive(b);
+        nearGo.SetActive(show);
         nearGo.renderer.material.color = new Color(0, 0, 0, 0.7f);
     }
 
@@ -263,8 +263,8 @@ public class MainScene : PBase
                     ShowAds();
                     // Moves the menu button and level panel back on screen, undoing the move made
                     // in OnGuestStand on the last guest of the day.
-                    GameObject ok = WJUtils.FindGameObjectByNameInAllChildren(mGameMenu.gameObject, "but_meue");
-                    HOTween.To(ok.transform, 0.4f, "localPosition", new Vector3(52, -52, 0));
+                    GameObject menuButton = WJUtils.FindGameObjectByNameInAllChildren(mGameMenu.gameObject, "but_meue");
+                    HOTween.To(menuButton.transform, 0.4f, "localPosition", new Vector3(52, -52, 0));
                     HOTween.To(mLevelProgress.transform, 0.4f, "localPosition", new Vector3(0, 0, 0));
                 };
                 break;
@@ -428,8 +428,8 @@ public class MainScene : PBase
 
         // One heart more than CookResult's integer value, so the lowest result still gives one
         // heart.
-        int num = (int)Singleton<GameManager>.Instance.CookResult + 1;
-        for (int i = 0; i < num; ++i)
+        int heartCount = (int)Singleton<GameManager>.Instance.CookResult + 1;
+        for (int i = 0; i < heartCount; ++i)
         {
             GameObject go = WJUtils.InstantiatePrefab("Entity/Items/Prefab/heartGet", GameObject.Find("HeartRoot"), true);
             DragObject dragObj = go.AddComponent<DragObject>();
@@ -623,10 +623,9 @@ public class MainScene : PBase
             mDrinkCup.FarAwayMouth(0.1f);
         }
         
-        Vector3 vTemp = mLastPos - sender.transform.position;
-        float speed = vTemp.magnitude;
+        float moveDistance = (mLastPos - sender.transform.position).magnitude;
         // A move over 0.06 world units since the last drag frame makes the water wave.
-        if (speed > 0.06f)
+        if (moveDistance > 0.06f)
         {
             mDrinkCup.AddWave();
         }
@@ -710,8 +709,8 @@ public class MainScene : PBase
         if (Singleton<GameManager>.Instance.ReceptionTimes >= s_max_ReceptionTimes)
         {
             HideAds();
-            GameObject ok = WJUtils.FindGameObjectByNameInAllChildren(mGameMenu.gameObject, "but_meue");
-            HOTween.To(ok.transform, 0.4f, "localPosition", new Vector3(-52, -52, 0));
+            GameObject menuButton = WJUtils.FindGameObjectByNameInAllChildren(mGameMenu.gameObject, "but_meue");
+            HOTween.To(menuButton.transform, 0.4f, "localPosition", new Vector3(-52, -52, 0));
             HOTween.To(mLevelProgress.transform, 0.4f, "localPosition", new Vector3(120, 0, 0));
         }
     }

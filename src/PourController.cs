@@ -356,10 +356,10 @@ public class PourController : MonoBehaviour
     /// <summary>
     /// 移动到指定的物体的位置，并有回调函数
     /// </summary>
-    /// <param name="obj">需要移动的物体</param>
+    /// <param name="target">需要移动的物体</param>
     /// <param name="endPos">目标物体</param>
     /// <param name="callBack">回调函数</param>
-    protected void MoveObject(GameObject obj, GameObject endPos, TweenDelegate.TweenCallback callBack)
+    protected void MoveObject(GameObject target, GameObject endPos, TweenDelegate.TweenCallback callBack)
     {
         TweenParms parms = new TweenParms();
         parms.Prop("position", endPos.transform.position);   
@@ -368,16 +368,16 @@ public class PourController : MonoBehaviour
         parms.OnComplete(()=> { 
         }); 
         parms.OnComplete(callBack);
-        HOTween.To(obj.transform, 1.0f, parms);
+        HOTween.To(target.transform, 1.0f, parms);
 
     }
     /// <summary>
     /// 移动到指定位置，并有回调函数
     /// </summary>
-    /// <param name="obj">需要移动的物体</param>
+    /// <param name="target">需要移动的物体</param>
     /// <param name="endPos">目标位置</param>
     /// <param name="callBack">回调函数</param>
-    protected void MoveObject(GameObject obj, Vector3 endPos, TweenDelegate.TweenCallback callBack,float delay = 0)
+    protected void MoveObject(GameObject target, Vector3 endPos, TweenDelegate.TweenCallback callBack,float delay = 0)
     {
         TweenParms parms = new TweenParms();
         parms.Delay(delay);
@@ -386,16 +386,16 @@ public class PourController : MonoBehaviour
         {
         });
         parms.OnComplete(callBack);
-        HOTween.To(obj.transform, 1.0f, parms);
+        HOTween.To(target.transform, 1.0f, parms);
 
     }
     /// <summary>
     /// 恢复物体到倒水开始的位置函数
     /// </summary>
-    /// <param name="obj"></param>
+    /// <param name="target"></param>
     /// <param name="endPos"></param>
     /// <param name="callBack"></param>
-    protected void RestoreObjectPos(GameObject obj, GameObject endPos,TweenDelegate.TweenCallback callBack)
+    protected void RestoreObjectPos(GameObject target, GameObject endPos,TweenDelegate.TweenCallback callBack)
     {
         TweenParms parms = new TweenParms();
         // Rotation and position both come from endPos, so PourPos must be assigned before any
@@ -403,7 +403,7 @@ public class PourController : MonoBehaviour
         parms.Prop("rotation", endPos.transform.rotation);
         parms.Prop("position", endPos.transform.position);
         parms.OnComplete(callBack);
-        HOTween.To(obj.transform, 0.6f, parms);
+        HOTween.To(target.transform, 0.6f, parms);
     }
     #endregion
 }
