@@ -285,7 +285,7 @@ public class P001Scene : PCookRoom {
 		
 	}
 	//设置过滤粉运动的动画
-	protected void OnSieveMoving(LBDragRigidBody obj){
+	protected void OnSieveMoving(LBDragRigidBody sender){
 		if(bMovedStir)
 			return;
 		Vector2 downPos=UICamera.currentTouch.pos;
@@ -354,13 +354,13 @@ public class P001Scene : PCookRoom {
 		if(bCompleted)
 			return;
 		Vector2 center=new Vector2(Screen.width/2f,Screen.height/2f);
-		Vector2 mDownPos;//手指落下的位置
-		mDownPos=UICamera.currentTouch.pos;
-		float add_angle=WJUtils.CalcIncludedAngle(this.mTouchPos-center,mDownPos-center);
+		Vector2 downPos;//手指落下的位置
+		downPos=UICamera.currentTouch.pos;
+		float add_angle=WJUtils.CalcIncludedAngle(this.mTouchPos-center,downPos-center);
 		Stir.transform.localRotation*=Quaternion.Euler(0,-add_angle,0);
 		// The stored touch has to move forward every event, or each angle would be measured from
 		// the first touch and keep growing.
-		mTouchPos=mDownPos;
+		mTouchPos=downPos;
 		BowlFluid.transform.localRotation*=Quaternion.Euler(0,-add_angle/2,0);
 		sender.transform.FindChild("PR_stir01").localRotation*=Quaternion.Euler(0,-add_angle*1.5f,0);
 		deltaAngle+=add_angle;
@@ -554,9 +554,9 @@ public class P001Scene : PCookRoom {
 	protected void EggDropDown(){
 		TweenParms parms=new TweenParms();
 		parms.Prop("localPosition",Egg01.transform.localPosition+new Vector3(0,0,-0.03f)).OnComplete(()=>{
-			TweenParms parms1=new TweenParms();
-			parms1.Prop("localRotation",new Vector3(35f,0,0));
-			HOTween.To(Egg01.transform,0.2f,parms1);
+			TweenParms turnParms=new TweenParms();
+			turnParms.Prop("localRotation",new Vector3(35f,0,0));
+			HOTween.To(Egg01.transform,0.2f,turnParms);
 		});
 		
 		HOTween.To(Egg01.transform,0.5f,parms);
@@ -564,9 +564,9 @@ public class P001Scene : PCookRoom {
 	
 		
 		parms.Prop("localPosition",Egg02.transform.localPosition+new Vector3(0,0,0.03f)).OnComplete(()=>{
-			TweenParms parms1=new TweenParms();
-			parms1.Prop("localRotation",new Vector3(-35f,0,0));
-			HOTween.To(Egg02.transform,0.2f,parms1);
+			TweenParms turnParms=new TweenParms();
+			turnParms.Prop("localRotation",new Vector3(-35f,0,0));
+			HOTween.To(Egg02.transform,0.2f,turnParms);
 		});
 		HOTween.To(Egg02.transform,0.5f,parms);		
 	}
@@ -655,37 +655,37 @@ public class P001Scene : PCookRoom {
 
 
 
-	protected void MoveObject(GameObject obj,GameObject endPos,TweenDelegate.TweenCallback callBack){
+	protected void MoveObject(GameObject target,GameObject endPos,TweenDelegate.TweenCallback callBack){
 		TweenParms parms = new TweenParms();		
 		parms.Prop("position",endPos.transform.position).OnComplete(()=>{			
 		});
 		parms.OnComplete(callBack);
 
-		HOTween.To(obj.transform, 1f, parms);			
+		HOTween.To(target.transform, 1f, parms);			
 	}
 	
-	protected void MoveObject(GameObject obj,Vector3 endPos,TweenDelegate.TweenCallback callBack,float delay=0){
+	protected void MoveObject(GameObject target,Vector3 endPos,TweenDelegate.TweenCallback callBack,float delay=0){
 		TweenParms parms = new TweenParms();	
 		parms.Delay(delay);
 		parms.Prop("position",endPos).OnComplete(()=>{
 		});
 		parms.OnComplete(callBack);
-		HOTween.To(obj.transform, 1f, parms);			
+		HOTween.To(target.transform, 1f, parms);			
 	}
 
-	protected void RestoreObjectPos(GameObject obj,GameObject endPos,TweenDelegate.TweenCallback callBack){
+	protected void RestoreObjectPos(GameObject target,GameObject endPos,TweenDelegate.TweenCallback callBack){
 		TweenParms parms = new TweenParms();		
 		parms.Prop("rotation",endPos.transform.rotation);
 		parms.Prop("position",endPos.transform.position);
 		parms.OnComplete(callBack);
-		HOTween.To(obj.transform, 0.6f, parms);	
+		HOTween.To(target.transform, 0.6f, parms);	
 		
 	}
-	protected  void HideObject(GameObject obj){
-		HOTween.To(obj.renderer.material,0.8f,"color",new Color(1,1,1,0));
+	protected  void HideObject(GameObject target){
+		HOTween.To(target.renderer.material,0.8f,"color",new Color(1,1,1,0));
 	}
-	protected  void ShowObject(GameObject obj){
-		HOTween.To(obj.renderer.material,0.01f,"color",Color.white);		
+	protected  void ShowObject(GameObject target){
+		HOTween.To(target.renderer.material,0.01f,"color",Color.white);		
 	}
 	
 	

@@ -92,13 +92,13 @@ public class P002Scene : PCookRoom
 
         posContainer = WJUtils.FindGameObjectByNameInAllChildren(art, "PR_mouldDonut").transform;
         mMouldPos = new List<Transform>();
-        Transform parent = null;
+        Transform mould = null;
         for(int i =0; i< posContainer.childCount; i++)
         {
-            parent = posContainer.GetChild(i);
-            mMouldPos.Add(parent);
+            mould = posContainer.GetChild(i);
+            mMouldPos.Add(mould);
             // Sets each mould's first child, the fill marker, to the third texture blend only.
-            SetMaterialSate(parent.GetChild(0).renderer.material);
+            SetMaterialSate(mould.GetChild(0).renderer.material);
         }
 
         mCurrentPutIndex = 0;
@@ -126,11 +126,11 @@ public class P002Scene : PCookRoom
         HOTween.To(target.transform, duration, parms);
     }
 
-    protected void MoveObject(GameObject target, float duration, Vector3 offset, TweenDelegate.TweenCallback callback = null, float delayTime = 0)
+    protected void MoveObject(GameObject target, float duration, Vector3 desPos, TweenDelegate.TweenCallback callback = null, float delayTime = 0)
     {
         TweenParms parms = new TweenParms();
         parms.Delay(delayTime);
-        parms.Prop("position", offset);
+        parms.Prop("position", desPos);
         parms.Ease(EaseType.EaseInOutQuad);
         parms.OnComplete(callback);
 
@@ -398,8 +398,7 @@ public class P002Scene : PCookRoom
 
         mTouchingSender = sender;
 
-        // Returns false here while the moving and end handlers return true; DragObject's use of
-        // the value is not shown.
+        // Returns false here while the moving and end handlers return true.
         return false;
     }
 

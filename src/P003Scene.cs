@@ -401,7 +401,7 @@ public class P003Scene : PCookRoom
         return;
     }
 
-    protected bool OnFryerMovingEnd(DragObject obj)
+    protected bool OnFryerMovingEnd(DragObject sender)
     {
         return true;
     }

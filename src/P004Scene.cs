@@ -174,17 +174,17 @@ public class P004Scene : PCookRoom {
 
 	protected void CloneFruit(int index)
 	{
-		GameObject mFruitOrigine = mFruitRoot.GetChild (index).gameObject;
-		GameObject cloneFruit = Instantiate (mFruitOrigine) as GameObject;
-		cloneFruit.name = mFruitOrigine.name;
+		GameObject originFruit = mFruitRoot.GetChild (index).gameObject;
+		GameObject cloneFruit = Instantiate (originFruit) as GameObject;
+		cloneFruit.name = originFruit.name;
 		cloneFruit.transform.parent = mFruitCloneRoot;
-		cloneFruit.transform.localPosition = mFruitOrigine.transform.localPosition;
-		cloneFruit.transform.localRotation = mFruitOrigine.transform.localRotation;
+		cloneFruit.transform.localPosition = originFruit.transform.localPosition;
+		cloneFruit.transform.localRotation = originFruit.transform.localRotation;
 		// The clone starts at 0.01 scale and grows to the original's scale. The original is hidden
 		// and is only used as the source of rotation.
 		cloneFruit.transform.localScale = Vector3.one*0.01f;
 		cloneFruit.SetActive(true);
-		mFruitOrigine.SetActive (false);
+		originFruit.SetActive (false);
 
 		DragObject dragFruit = cloneFruit.AddComponent<DragObject> ();
 		dragFruit.TouchEffectPositionBy = new Vector3 (0, 0, -250);
@@ -198,7 +198,7 @@ public class P004Scene : PCookRoom {
 		dragFruit.OnMoving+=OnFruitMoving;
 		
 		TweenParms parms = new TweenParms ();
-		parms.Prop("localScale",mFruitOrigine.transform.localScale);
+		parms.Prop("localScale",originFruit.transform.localScale);
 		parms.Ease (EaseType.EaseInOutSine);	
 		HOTween.To (cloneFruit.transform, 0.65f, parms);
 		
@@ -245,9 +245,9 @@ public class P004Scene : PCookRoom {
 	//判断当前点击的点是不是点在食物上
 	protected bool TouchPointHitFood(Vector3 touchPos, out GameObject hitGameObject, out Vector3 hitPoint)
 	{
-		Ray mRay = Camera.main.ScreenPointToRay(touchPos);
+		Ray ray = Camera.main.ScreenPointToRay(touchPos);
 
-		RaycastHit[] allHits = Physics.RaycastAll(mRay);
+		RaycastHit[] allHits = Physics.RaycastAll(ray);
 		hitGameObject = null;
 		hitPoint = Vector3.zero;
 		bool result=false;
@@ -415,7 +415,7 @@ public class P004Scene : PCookRoom {
             // The combined collider must be convex so it can sit on a non-kinematic rigidbody.
             concaveCollider.convex = true;  //一定要凸化
 
-			// A zero Y move scale keeps cupcakes on the table plane. Doughnuts at 324 get 0.33.
+			// A zero Y move scale keeps cupcakes on the table plane. Doughnuts get 0.33.
 			cloneGameObject.AddComponent<LBDragRigidBody>().MoveScale= new Vector3 (1.0f, 0.0f, 1.0f);
 			cloneGameObject.rigidbody.isKinematic = true;
 			cloneGameObject.transform.localPosition = Vector3.zero;
@@ -574,12 +574,12 @@ public class P004Scene : PCookRoom {
         ShowDesktop();
 	}
 
-	protected void FreezeObject(bool isTrue)
+	protected void FreezeObject(bool freeze)
 	{
 		for (int i = 0; i < mFoodList.Count; i++) 
 		{
-			mFoodList[i].GetComponent<LBDragRigidBody>().enabled = !isTrue;
-			mFoodList[i].rigidbody.isKinematic=isTrue;
+			mFoodList[i].GetComponent<LBDragRigidBody>().enabled = !freeze;
+			mFoodList[i].rigidbody.isKinematic=freeze;
 		}
 	}
 
@@ -795,7 +795,7 @@ public class P004Scene : PCookRoom {
 	{
 		GameObject hitObject;
 		Vector3 hitPoint;
-		Vector3 pos=((Transform)sender.transform.FindChild("point")).position;
+		Vector3 pos=sender.transform.FindChild("point").position;
 		bool result =TouchPointHitFood(UICamera.mainCamera.WorldToScreenPoint(pos), out hitObject, out hitPoint);
 		if (result&&mCanDropCream) 
 		{
@@ -803,7 +803,7 @@ public class P004Scene : PCookRoom {
 			// animation ends. This gives one drop per lift.
 			mCanDropCream=false;
 			sender.RemoveEventFocus();
-			((BoxCollider)sender.GetComponent<BoxCollider>()).enabled=false;
+			sender.GetComponent<BoxCollider>().enabled=false;
 			Entity bagAnimation=sender.transform.FindChild("PR_piping01").GetComponent<Entity>();
 			bagAnimation.PlayAnimation("PR_piping01",0.1f,0.9f);
 			// When the squeeze ends, the bag goes back to the tray with its tray handlers
@@ -812,7 +812,7 @@ public class P004Scene : PCookRoom {
 			Entity.EventAnimationCompleted onSqueezed=null;
 			onSqueezed=delegate {
 				bagAnimation.OnAnimationCompleted-=onSqueezed;
-				((BoxCollider)sender.GetComponent<BoxCollider>()).enabled=true;
+				sender.GetComponent<BoxCollider>().enabled=true;
 				sender.transform.parent=mCreamRoot;
 			
 				sender.OnMoving+=OnCreamFreezeMoving;

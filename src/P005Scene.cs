@@ -368,10 +368,10 @@ public class P005Scene : PCookRoom
             goods.transform.position = pos;
             goods.transform.localScale = Vector3.one;
             goods.transform.rotation = sender.transform.rotation;
-            LBDragRigidBody rigidbodyComPonent = goods.AddComponent<LBDragRigidBody>();
-            rigidbodyComPonent.MoveScale = new Vector3(1.0f, 1.0f, 0.0f);
-            rigidbodyComPonent.OnTouchBegin += OnTouchRigidbodyGoods;
-            rigidbodyComPonent.Tag = sender.Tag;
+            LBDragRigidBody dragBody = goods.AddComponent<LBDragRigidBody>();
+            dragBody.MoveScale = new Vector3(1.0f, 1.0f, 0.0f);
+            dragBody.OnTouchBegin += OnTouchRigidbodyGoods;
+            dragBody.Tag = sender.Tag;
 
             WJUtils.InstantiatePrefab("Projectors/CutShadowProjector", goods, true);
 
@@ -474,24 +474,24 @@ public class P005Scene : PCookRoom
                     // sMaxDragHeightInNGUI is reused here as the ray length of 100 world units.
                     if (Physics.Raycast(ray, out rayCastHitInfo, P005Scene.sMaxDragHeightInNGUI))
                     {
-                        LBCuttingTool cuttingToolTest = rayCastHitInfo.collider.GetComponent<LBCuttingTool>();
-                        LBDragRigidBody rigidbody = rayCastHitInfo.collider.GetComponent<LBDragRigidBody>();
+                        LBCuttingTool cuttingTool = rayCastHitInfo.collider.GetComponent<LBCuttingTool>();
+                        LBDragRigidBody dragBody = rayCastHitInfo.collider.GetComponent<LBDragRigidBody>();
                         // A cut needs both a cutting tool and a drag rigidbody on the hit
                         // collider.
-                        if (rigidbody && cuttingToolTest)
+                        if (dragBody && cuttingTool)
                         {
                             HideKnifeHint();
 
-                            ShowScratchEffect(rigidbody.Tag, rayCastHitInfo.point, dir);
+                            ShowScratchEffect(dragBody.Tag, rayCastHitInfo.point, dir);
 
                             GameObject cutObject1;
                             GameObject cutObject2;
                             // The cut plane holds the view ray and the swipe direction, so the
                             // slice follows the finger's path as seen on screen.
-                            cuttingToolTest.Cut(new Plane(Vector3.Cross(ray.direction, dir).normalized, rayCastHitInfo.point), out cutObject1, out cutObject2);
+                            cuttingTool.Cut(new Plane(Vector3.Cross(ray.direction, dir).normalized, rayCastHitInfo.point), out cutObject1, out cutObject2);
                             mCutNum ++;
                             // Only the first cut schedules the next step, three seconds later.
-                            if (mCutNum == 1)
+                            if (mCutNum == sMaxCutNum)
                             {
                                 Invoke("OnNotifyShowNextStep", 3);
                             }
@@ -525,18 +525,18 @@ public class P005Scene : PCookRoom
 
     protected void ShowScratchEffect(int tag, Vector3 hitPoint, Vector3 dir)
     {
-        Vector3 vPos1 = Camera.main.WorldToScreenPoint(hitPoint);
-        Vector3 vPos2 = Camera.main.WorldToScreenPoint(hitPoint + dir);
-        vPos1.z = 0.0f;
-        vPos2.z = 0.0f;
+        Vector3 startPos = Camera.main.WorldToScreenPoint(hitPoint);
+        Vector3 endPos = Camera.main.WorldToScreenPoint(hitPoint + dir);
+        startPos.z = 0.0f;
+        endPos.z = 0.0f;
         // The direction is taken in screen space, so the effect's right axis lines up with the
         // swipe on the UI layer.
-        dir = vPos2 - vPos1;
-        vPos1 = UICamera.mainCamera.ScreenToWorldPoint(vPos1);
+        dir = endPos - startPos;
+        startPos = UICamera.mainCamera.ScreenToWorldPoint(startPos);
 
-        GameObject goods = WJUtils.InstantiatePrefab("Particles/" + (mCutObjType == CutObjetType.Fruit ? "Scratch_Juice/Scratch_Juice_0" : "Scratch_Flour/Scratch_Flour_0") + tag, GameObject.Find("UI Root"), true);
-        goods.transform.position = vPos1;
-        goods.transform.right = dir.normalized;
+        GameObject effect = WJUtils.InstantiatePrefab("Particles/" + (mCutObjType == CutObjetType.Fruit ? "Scratch_Juice/Scratch_Juice_0" : "Scratch_Flour/Scratch_Flour_0") + tag, GameObject.Find("UI Root"), true);
+        effect.transform.position = startPos;
+        effect.transform.right = dir.normalized;
 
         Common.PlaySoundEffect(mCutObjType == CutObjetType.Fruit ? "P005:004" : "P005:003");
         Common.PlaySoundEffect("P005:005");

@@ -227,11 +227,11 @@ public class P006Scene : PCookRoom {
 		KettleItem = WJUtils.FindGameObjectByNameInAllChildren(Art, "PR_kettle");
 	}
 
-	protected void InitKettles(int index)
+	protected void InitKettles(int count)
 	{
 		InitKettleItem();
 		InitKettlesPos();
-		for(int i = 1; i <= index; i++)
+		for(int i = 1; i <= count; i++)
 		{
 			Kettles.Add(NGUITools.AddChild(KettlesPos[i - 1], KettleItem));
 			Kettles[i-1].SetActive(true);
@@ -335,11 +335,11 @@ public class P006Scene : PCookRoom {
 
 		mJucierAnimator.speed = 1f;
 
-		foreach(GameObject fRidBody in FruitPieces)
+		foreach(GameObject fruitPiece in FruitPieces)
 		{
 			// Pieces are frozen so physics does not fight the scripted sinking in
 			// DisShowFruitPieces.
-			fRidBody.GetComponent<Rigidbody>().isKinematic = true;
+			fruitPiece.GetComponent<Rigidbody>().isKinematic = true;
 		}
 
 		Common.PlaySoundEffect("P006:004");
@@ -562,14 +562,14 @@ public class P006Scene : PCookRoom {
 			sender.transform.parent = GameObject.Find("UI Root").transform;
 			Destroy(sender.gameObject.GetComponent<UIDragScrollView>());
 
-			Vector3 mWorldpos = UICamera.currentTouch.pos;
-			mWorldpos.z = sender.transform.position.z;
+			Vector3 touchPoint = UICamera.currentTouch.pos;
+			touchPoint.z = sender.transform.position.z;
 
-			mWorldpos = UICamera.mainCamera.ScreenToWorldPoint(mWorldpos);
+			touchPoint = UICamera.mainCamera.ScreenToWorldPoint(touchPoint);
 
-			mWorldpos = sender.transform.parent.worldToLocalMatrix.MultiplyPoint(mWorldpos);
+			touchPoint = sender.transform.parent.worldToLocalMatrix.MultiplyPoint(touchPoint);
 
-			sender.SetRealPos(mWorldpos);
+			sender.SetRealPos(touchPoint);
 		}
 		return true;
 	}
@@ -622,22 +622,22 @@ public class P006Scene : PCookRoom {
 
 			// The plate's screen position is projected 0.8 units in front of the scene camera, so
 			// it moves from UI space into the 3D scene without jumping.
-			Vector3 mMidPos = UICamera.mainCamera.WorldToScreenPoint(sender.transform.position);
-			mMidPos.z = 0.8f;
-			mMidPos = Camera.main.ScreenToWorldPoint(mMidPos);
-			sender.transform.position = mMidPos;
+			Vector3 midPos = UICamera.mainCamera.WorldToScreenPoint(sender.transform.position);
+			midPos.z = 0.8f;
+			midPos = Camera.main.ScreenToWorldPoint(midPos);
+			sender.transform.position = midPos;
 			sender.transform.localScale = Vector3.one * 0.4f;
 			sender.transform.rotation = sender.transform.rotation;
 			sender.transform.parent = Art.transform;
-			MoveFruitPlatesToPourPos(sender.gameObject, mMidPos);
+			MoveFruitPlatesToPourPos(sender.gameObject, midPos);
 
 			HideDesktop(true, null);
 			MoveCameraToPourPos();
-			GameObject mDiskChild = WJUtils.FindGameObjectByNameInAllChildren(sender.gameObject, "PR_disk0" + mCurrFruitID);
+			GameObject disk = WJUtils.FindGameObjectByNameInAllChildren(sender.gameObject, "PR_disk0" + mCurrFruitID);
 
-			for(int i = 0 ; i < mDiskChild.transform.childCount; i++)
+			for(int i = 0 ; i < disk.transform.childCount; i++)
 			{
-				FruitPieces.Add(mDiskChild.transform.GetChild(i).gameObject);
+				FruitPieces.Add(disk.transform.GetChild(i).gameObject);
 			}
 
 			bMovedToJuicer = true;
@@ -687,15 +687,15 @@ public class P006Scene : PCookRoom {
 	/// </summary>
 	protected IEnumerator PourFruitPiecesToMachine()
 	{
-		foreach(GameObject fruits in FruitPieces)
+		foreach(GameObject fruitPiece in FruitPieces)
 		{
-			if(fruits.GetComponent<Rigidbody>() == null)
+			if(fruitPiece.GetComponent<Rigidbody>() == null)
 			{
-				fruits.AddComponent<Rigidbody>();
+				fruitPiece.AddComponent<Rigidbody>();
 			}
-			fruits.AddComponent<MeshCollider>();
-			fruits.GetComponent<MeshCollider>().convex = true;
-			fruits.transform.parent = Machine.transform;
+			fruitPiece.AddComponent<MeshCollider>();
+			fruitPiece.GetComponent<MeshCollider>().convex = true;
+			fruitPiece.transform.parent = Machine.transform;
 			yield return new WaitForSeconds(0.35f);
 		}
 

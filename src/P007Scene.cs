@@ -309,7 +309,7 @@ public class P007Scene : PCookRoom
 		
 		for(int i=1;i<=5;i++)
 		{
-			glass = (GameObject.Find("Glass0"+i).AddComponent<DragObject>() as DragObject);
+			glass = GameObject.Find("Glass0"+i).AddComponent<DragObject>();
 			glass.CanDragMove = false;
 			glass.TouchEffectPositionBy = new Vector3(0,0,-250);
 			glass.TouchEffectRotationBy = Vector3.zero;
@@ -445,32 +445,32 @@ public class P007Scene : PCookRoom
 		return go;
 	}
 	
-	protected void InitSauceDragObject(DragObject obj)
+	protected void InitSauceDragObject(DragObject dragObject)
 	{
-		obj.TagGo = obj.transform.parent.gameObject;
-		obj.IsSmoothMove = true;
-		obj.CanDragMove = false;
-		obj.TouchEffectPositionBy = new Vector3(0,0,-200);
-		obj.TouchEffectRotationBy = new Vector3(0,0,0);
-		obj.TouchEffectScaleBy = Vector3.one*0.06f;
+		dragObject.TagGo = dragObject.transform.parent.gameObject;
+		dragObject.IsSmoothMove = true;
+		dragObject.CanDragMove = false;
+		dragObject.TouchEffectPositionBy = new Vector3(0,0,-200);
+		dragObject.TouchEffectRotationBy = new Vector3(0,0,0);
+		dragObject.TouchEffectScaleBy = Vector3.one*0.06f;
 		
-		obj.OnTouchEnd+=OnSauceTouchEnd;
-		obj.OnTouchBegin+=OnSauceTouchBegin;
-		obj.OnMoving+=OnSauceMoving;
+		dragObject.OnTouchEnd+=OnSauceTouchEnd;
+		dragObject.OnTouchBegin+=OnSauceTouchBegin;
+		dragObject.OnMoving+=OnSauceMoving;
 	}
 	
-	protected void InitCandyDragObject(DragObject obj)
+	protected void InitCandyDragObject(DragObject dragObject)
 	{
-		obj.TagGo = obj.transform.parent.gameObject;
-		obj.IsSmoothMove = true;
-		obj.CanDragMove = false;
-		obj.TouchEffectPositionBy = new Vector3(0,0,-200);
-		obj.TouchEffectRotationBy = new Vector3(0,0,0);
-		obj.TouchEffectScaleBy = Vector3.one*0.06f;
+		dragObject.TagGo = dragObject.transform.parent.gameObject;
+		dragObject.IsSmoothMove = true;
+		dragObject.CanDragMove = false;
+		dragObject.TouchEffectPositionBy = new Vector3(0,0,-200);
+		dragObject.TouchEffectRotationBy = new Vector3(0,0,0);
+		dragObject.TouchEffectScaleBy = Vector3.one*0.06f;
 		
-		obj.OnTouchEnd+=OnCandyTouchEnd;
-		obj.OnTouchBegin+=OnCandyTouchBegin;
-		obj.OnMoving+=OnCandyMoving;
+		dragObject.OnTouchEnd+=OnCandyTouchEnd;
+		dragObject.OnTouchBegin+=OnCandyTouchBegin;
+		dragObject.OnMoving+=OnCandyMoving;
 	}
 	
 	protected void InitStraws()
@@ -610,10 +610,10 @@ public class P007Scene : PCookRoom
 		}
 	}
 	
-	protected void SetKettleColor(int id,Color color)
+	protected void SetKettleColor(int index,Color color)
 	{
-		mFluidWave[id].GetComponent<Renderer>().material.color = color;
-		mPourWater[id].startColor = color;
+		mFluidWave[index].GetComponent<Renderer>().material.color = color;
+		mPourWater[index].startColor = color;
 	}
 	
 	protected void InitPos()
@@ -1765,13 +1765,13 @@ public class P007Scene : PCookRoom
 		HOTween.To(PreStraw.transform, 1f, param);
 	}
 	
-	protected void RestoreObject(GameObject obj)
+	protected void RestoreObject(GameObject target)
 	{
 		TweenParms param = new TweenParms();
 		param.Prop("localRotation",Vector3.zero);
 		param.Prop("localScale",Vector3.one);
 		param.Ease(EaseType.EaseOutBack);
-		HOTween.To(obj.transform, 0.5f, param);
+		HOTween.To(target.transform, 0.5f, param);
 	}
 	
 	protected void MoveCameraToPourJuicerPos()

@@ -216,20 +216,20 @@ public class P008Scene : PCookRoom
         Ray ray = Camera.main.ScreenPointToRay(touchPos);
         RaycastHit[] hits = Physics.RaycastAll(ray);
 
-        GameObject ret = null;
+        GameObject fruit = null;
         for (int i = 0; i < hits.Length; i++) {
             // Only fruits not yet tagged "Finish" count, so a fruit that already has a stick is
             // never picked again.
             if (hits[i].collider.name.Contains("PR_CandyFruit") && hits[i].collider.tag == "Untagged") {
-                ret = hits[i].collider.gameObject;
+                fruit = hits[i].collider.gameObject;
 
-                Vector3 pos1 = Camera.main.WorldToScreenPoint(ret.rigidbody.worldCenterOfMass);
-                pos1.z = 0f;
+                Vector3 fruitScreenPos = Camera.main.WorldToScreenPoint(fruit.rigidbody.worldCenterOfMass);
+                fruitScreenPos.z = 0f;
                 touchPos.z = 0f;
                 // The touch must be within 40 screen pixels of the fruit's centre of mass. Returns
                 // -1 when no fruit qualifies, which mOnStickMoving treats as "no tip highlighted".
-                if ((pos1 - touchPos).magnitude <= 40f)
-                    return mSelectedFruit.IndexOf(ret);
+                if ((fruitScreenPos - touchPos).magnitude <= 40f)
+                    return mSelectedFruit.IndexOf(fruit);
             }
         }
         
@@ -261,10 +261,10 @@ public class P008Scene : PCookRoom
         }
 
         if (ret) {
-            Vector3 pos1 = Camera.main.WorldToScreenPoint(hitGameObject.rigidbody.worldCenterOfMass);
-            pos1.z = 0f;
+            Vector3 fruitScreenPos = Camera.main.WorldToScreenPoint(hitGameObject.rigidbody.worldCenterOfMass);
+            fruitScreenPos.z = 0f;
             touchPos.z = 0f;
-            if ((pos1 - touchPos).magnitude > 40f) {
+            if ((fruitScreenPos - touchPos).magnitude > 40f) {
                 hitGameObject.rigidbody.constraints = RigidbodyConstraints.FreezePositionZ;
                 ret = false;
             }
@@ -455,21 +455,21 @@ public class P008Scene : PCookRoom
         // in the middle of the screen, or the fruit returns to the tray.
         if (WJUtils.Pixel2Ngui(UICamera.currentTouch.pos.y - mTouchPos.y) > mMaxDragMoveHeightInNGUI &&
             QueryInScreen(UICamera.currentTouch.pos)) {
-            Vector3 pos1 = UICamera.currentTouch.pos;
-            pos1.z = mFruitZValue;
-            pos1 = Camera.main.ScreenToWorldPoint(pos1);
+            Vector3 dropPos = UICamera.currentTouch.pos;
+            dropPos.z = mFruitZValue;
+            dropPos = Camera.main.ScreenToWorldPoint(dropPos);
 
-            GameObject go1 = new GameObject("FruitDrag" + sender.name);
-            go1.transform.parent = mFruitRoot.transform;
+            GameObject fruitParent = new GameObject("FruitDrag" + sender.name);
+            fruitParent.transform.parent = mFruitRoot.transform;
 
             // Tray item names must be numeric, since int.Parse throws otherwise. The index
             // recreates a fresh tray copy in the same slot.
             int index = int.Parse(sender.name) - 1;
-            GameObject fruit = WJUtils.InstantiatePrefab("Entity/Items/Prefab/PR_CandyFruit" + sender.name, go1, true);
+            GameObject fruit = WJUtils.InstantiatePrefab("Entity/Items/Prefab/PR_CandyFruit" + sender.name, fruitParent, true);
             fruit.name = "PR_CandyFruit" + sender.name;
 
             fruit.layer = LayerMask.NameToLayer("Fruit");
-            fruit.transform.position = pos1;
+            fruit.transform.position = dropPos;
             fruit.transform.localScale = new Vector3(1, 1, 1);
             fruit.transform.rotation = sender.transform.rotation;
             fruit.AddComponent<MeshCollider>().convex = true;
@@ -663,8 +663,7 @@ public class P008Scene : PCookRoom
                     // Chars 13-14 of "PR_CandyFruit" plus the tray item name, so tray names must
                     // be two digits ("01".."05"); a one-digit name throws here. The result minus
                     // one indexes mFruitColor, which has five entries.
-                    string numStr = fruit.name.Substring(13, 2);
-                    int ind = int.Parse(numStr) - 1;
+                    int ind = int.Parse(fruit.name.Substring(13, 2)) - 1;
                     // Moves the splash 0.0525 back along z from the hit point. This changes the
                     // captured local, which is harmless because the callback runs once.
                     hitPoint -= mOffset;
@@ -713,18 +712,18 @@ public class P008Scene : PCookRoom
     {
         base.OnNotifyRecordGameData();
 
-        Transform temp = null;
+        Transform stick = null;
 
         SetData("P008_Count", mSelectedFruit.Count);
         for (int i = 0; i < mSelectedFruit.Count; i++) {
             // Reads only char 14, the second digit of a two-digit tray name, so ten or more fruits
             // would save the wrong id.
             SetData("P008_Fruit_0" + i.ToString(), mSelectedFruit[i].name.Substring(14, 1));
-            temp = mSelectedFruit[i].transform.GetChild(1);
+            stick = mSelectedFruit[i].transform.GetChild(1);
             // Child 1 is taken to be the stick parented to the fruit and char 9 is read from
             // "PR_stick" plus its name. If a fruit has no stick yet, or its own prefab has fewer
             // than two children, this reads another child or throws.
-            SetData("P008_Stick_0" + i.ToString(), temp.name.Substring(9, 1));
+            SetData("P008_Stick_0" + i.ToString(), stick.name.Substring(9, 1));
         }
     }
 

@@ -215,18 +215,18 @@ public class P009Scene : PCookRoom {
         }
     }
 
-    protected void InitDragObject(DragObject obj){
+    protected void InitDragObject(DragObject dragObject){
         // TagGo stores the shelf parent so the bottle can be reparented to it on release.
-        obj.TagGo = obj.transform.parent.gameObject;
-        obj.IsSmoothMove = true;
-        obj.CanDragMove = false;
-        obj.TouchEffectPositionBy = new Vector3(0,0,-100);
-        obj.TouchEffectRotationBy = new Vector3(0,0,0);
-        obj.TouchEffectScaleBy = Vector3.one*0.06f;
-        obj.OnTouchEnd += OnTouchItemEnd;
-        obj.OnTouchBegin += OnTouchItemBegin;
-        obj.OnMoving += OnItemMoving;
-        obj.OnGoBack += OnItemGoBack;
+        dragObject.TagGo = dragObject.transform.parent.gameObject;
+        dragObject.IsSmoothMove = true;
+        dragObject.CanDragMove = false;
+        dragObject.TouchEffectPositionBy = new Vector3(0,0,-100);
+        dragObject.TouchEffectRotationBy = new Vector3(0,0,0);
+        dragObject.TouchEffectScaleBy = Vector3.one*0.06f;
+        dragObject.OnTouchEnd += OnTouchItemEnd;
+        dragObject.OnTouchBegin += OnTouchItemBegin;
+        dragObject.OnMoving += OnItemMoving;
+        dragObject.OnGoBack += OnItemGoBack;
     }
 
     protected bool OnFluidClick(DragObject sender){
@@ -437,19 +437,19 @@ public class P009Scene : PCookRoom {
     /// <summary>
     /// 拿着搅拌器的时候
     /// </summary>
-    protected bool OnStirMoving(DragObject obj, Vector2 delta){
+    protected bool OnStirMoving(DragObject sender, Vector2 delta){
         // Stirring counts as done after more than 100 stir events near the pan; the next step is
         // then shown once.
         if(mStirTime > 0.1f){
             if(!mMovedToScreen){ 
-                obj.enabled = false;
+                sender.enabled = false;
                 ShowNextStep(false);
                 mMovedToScreen = true;
             }
             return false;
         }
         // Only moves within 260 screen pixels of the pan add to the stir time.
-        if(WJUtils.QueryDistanceInScreen(obj.gameObject,SaucePan) < 260){
+        if(WJUtils.QueryDistanceInScreen(sender.gameObject,SaucePan) < 260){
             if(!Common.IsPlaySoundEffect("P009:008"))
                 Common.PlaySoundEffect("P009:008");
             mStirTime += 0.001f; //A一直移动停留的时候
@@ -565,47 +565,47 @@ public class P009Scene : PCookRoom {
         HOTween.To (mDragStir.gameObject.transform,1f, Pa);
     }
 
-    protected void MoveObject(GameObject obj, GameObject endPos, TweenDelegate.TweenCallback callBack)
+    protected void MoveObject(GameObject target, GameObject endPos, TweenDelegate.TweenCallback callBack)
     {
         TweenParms Pa = new TweenParms();
         Pa.Prop("position" ,endPos.transform.position).OnComplete(()=>{});
         Pa.OnComplete(callBack);
-        HOTween.To (obj.transform,1f, Pa);
+        HOTween.To (target.transform,1f, Pa);
     }
 
-    protected void MoveObject(GameObject obj, Vector3 endPos, TweenDelegate.TweenCallback callBack, float delay = 0)
+    protected void MoveObject(GameObject target, Vector3 endPos, TweenDelegate.TweenCallback callBack, float delay = 0)
     {
         TweenParms Pa = new TweenParms();
         Pa.Delay(delay);
         Pa.Prop("position" ,endPos).OnComplete(()=>{});
         Pa.OnComplete(callBack);
-        HOTween.To (obj.transform,1f, Pa);
+        HOTween.To (target.transform,1f, Pa);
     }
 
-    protected void RestoreObjectPos(GameObject obj, GameObject endPos, TweenDelegate.TweenCallback callBack)
+    protected void RestoreObjectPos(GameObject target, GameObject endPos, TweenDelegate.TweenCallback callBack)
     {
         TweenParms Pa = new TweenParms();
         Pa.Prop("rotation" ,endPos.transform.rotation);
         Pa.Prop("position" ,endPos.transform.position);
 
         Pa.OnComplete(callBack);
-        HOTween.To (obj.transform,0.6f, Pa);
+        HOTween.To (target.transform,0.6f, Pa);
     }
     protected override void OnNotifyRecordGameData () { 
-        Color32 tmp;
+        Color32 color;
         // Sauce id 0 means no sauce was poured, so the starting water color is saved: the color
         // taken over at start for food 1007, else the default one.
         if(mSauceEffect.SauceId == 0){
-            tmp = Singleton<GameManager>.Instance.GetFood() == 1007 ? (Color32)mColor : new Color32(124, 250, 255, 255);
+            color = Singleton<GameManager>.Instance.GetFood() == 1007 ? (Color32)mColor : new Color32(124, 250, 255, 255);
         }else{
-            tmp = (Color32)mSauceEffect.QuerySauceColor(mSauceEffect.SauceId);
+            color = (Color32)mSauceEffect.QuerySauceColor(mSauceEffect.SauceId);
         }
         // These keys use the P009 prefix; the earlier step's color loaded at start uses the P014
         // keys.
-        SetData("P009_Color_R", tmp.r );	
-        SetData("P009_Color_B", tmp.b );	
-        SetData("P009_Color_G", tmp.g );	
-        SetData("P009_Color_A", tmp.a );	
+        SetData("P009_Color_R", color.r );	
+        SetData("P009_Color_B", color.b );	
+        SetData("P009_Color_G", color.g );	
+        SetData("P009_Color_A", color.a );	
     }
 
     protected override PageNumber GetPageNum () {
