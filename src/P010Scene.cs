@@ -543,27 +543,27 @@ public class P010Scene : PCookRoom {
 		//辅助变量
 		int randomValue = 0;
 		//尚未被选中的数字个数
-		int catchedCount = arrayCount;
+		int remainingCount = arrayCount;
 		// 辅助交换
-		int tempFlag = 0;
+		int temp = 0;
 		//产生不重复的随机数
 		for (int i = 0; i < catchCount; i++)
 		{
-			//产生一个随机数下标，下标不得小于0，不得大于等于catchedCount
-			randomValue = UnityEngine.Random.Range(0, catchedCount);
+			//产生一个随机数下标，下标不得小于0，不得大于等于remainingCount
+			randomValue = UnityEngine.Random.Range(0, remainingCount);
 			//储存随机数
 			arrayResult[i] = arrayAssist[randomValue];
 			//如果不是最后一个未选中的元素，则交换到末尾
-			if (randomValue != (catchedCount - 1))
+			if (randomValue != (remainingCount - 1))
 			{
 				//赋值临时变量
-				tempFlag = arrayAssist[randomValue];
+				temp = arrayAssist[randomValue];
 				//交换下标
-				arrayAssist[randomValue] = arrayAssist[catchedCount - 1];
+				arrayAssist[randomValue] = arrayAssist[remainingCount - 1];
 				//交换值
-				arrayAssist[catchedCount - 1] = tempFlag;
+				arrayAssist[remainingCount - 1] = temp;
 			}
-			catchedCount--;
+			remainingCount--;
 		}
 
 		return arrayResult;

@@ -327,50 +327,49 @@ public class P011Scene : PCookRoom {
 		// Bread ids are stored 1-based; 0 or a value above 5 runs off the name arrays.
 		id = (int)GetData("P005_Bread_00") - 1;//这个场景点击面包的时候保存相应数据
 
-		GameObject tmp2 = WJUtils.InstantiatePrefab("Entity/Items/Prefab/" + breadName[id], tmp, true);
-		tmp2.transform.localPosition = Vector3.forward * 0.0433f;
-		SetFoodState(tmp2.renderer.material);
-		tmp2 = WJUtils.InstantiatePrefab("Entity/Items/Prefab/" + breadName[id], tmp, true);
+		GameObject part = WJUtils.InstantiatePrefab("Entity/Items/Prefab/" + breadName[id], tmp, true);
+		part.transform.localPosition = Vector3.forward * 0.0433f;
+		SetFoodState(part.renderer.material);
+		part = WJUtils.InstantiatePrefab("Entity/Items/Prefab/" + breadName[id], tmp, true);
 		// The middle slice is put on Ignore Raycast; the outer two stay raycastable.
-		tmp2.layer = LayerMask.NameToLayer("Ignore Raycast");
-		SetFoodState(tmp2.renderer.material);
-		tmp2 = WJUtils.InstantiatePrefab("Entity/Items/Prefab/" + breadName[id], tmp, true);
-		tmp2.transform.localPosition = Vector3.back * 0.0433f;
-		SetFoodState(tmp2.renderer.material);
+		part.layer = LayerMask.NameToLayer("Ignore Raycast");
+		SetFoodState(part.renderer.material);
+		part = WJUtils.InstantiatePrefab("Entity/Items/Prefab/" + breadName[id], tmp, true);
+		part.transform.localPosition = Vector3.back * 0.0433f;
+		SetFoodState(part.renderer.material);
 
 		// The combined collider is made from the three slices before the jam layers are added, so
 		// jam is left out of the hit shape and out of the draw mesh.
-		MeshCollider mesh = CombineAllMeshCollider(tmp, true);
-		mesh.convex = true;
+		MeshCollider meshCollider = CombineAllMeshCollider(tmp, true);
+		meshCollider.convex = true;
 
 		// Index 5 is the PR_streusel_draw child: three slices, a combined-collider child from
 		// CombineAllMeshCollider, and two jam layers come before it. Adding or reordering children
 		// breaks both this and OnNotifyPushFinalGoods, which skips the first 5.
 		mDrawIndex = 5;
-		tmp2 = WJUtils.InstantiatePrefab("Entity/Items/Prefab/" + jamName[id], tmp, true);
-		tmp2.transform.localScale = new Vector3(1, 1, 1.1f);
-		tmp2.transform.localPosition = Vector3.forward * 0.032f;
-		tmp2.renderer.material.color = mJamColor;
+		part = WJUtils.InstantiatePrefab("Entity/Items/Prefab/" + jamName[id], tmp, true);
+		part.transform.localScale = new Vector3(1, 1, 1.1f);
+		part.transform.localPosition = Vector3.forward * 0.032f;
+		part.renderer.material.color = mJamColor;
 
-		tmp2 = WJUtils.InstantiatePrefab("Entity/Items/Prefab/" + jamName[id], tmp, true);
-		tmp2.transform.localScale = new Vector3(1, 1, 1.1f);
-		tmp2.transform.localPosition = Vector3.back * 0.0178f;
-		tmp2.renderer.material.color = mJamColor;
+		part = WJUtils.InstantiatePrefab("Entity/Items/Prefab/" + jamName[id], tmp, true);
+		part.transform.localScale = new Vector3(1, 1, 1.1f);
+		part.transform.localPosition = Vector3.back * 0.0178f;
+		part.renderer.material.color = mJamColor;
 
 		tmp.AddComponent<CollisionTag>().TagType = CollisionTag.Type.C_nor;
 		tmp.AddComponent<CollisionAudioSource>();
-		tmp2 = WJUtils.InstantiatePrefab("Entity/Items/Prefab/PR_streusel_draw", tmp, true);
-		tmp2.GetComponent<MeshFilter>().mesh = mesh.sharedMesh;
-		tmp2.GetComponent<MeshCollider>().sharedMesh = mesh.sharedMesh;
+		part = WJUtils.InstantiatePrefab("Entity/Items/Prefab/PR_streusel_draw", tmp, true);
+		part.GetComponent<MeshFilter>().mesh = meshCollider.sharedMesh;
+		part.GetComponent<MeshCollider>().sharedMesh = meshCollider.sharedMesh;
 		// The draw collider stays off until the cream is over the treat, so it does not take
 		// raycasts meant for the food body.
-		tmp2.GetComponent<MeshCollider>().enabled = false;
-		tmp2.transform.localScale = Vector3.one * 1.05f;
+		part.GetComponent<MeshCollider>().enabled = false;
+		part.transform.localScale = Vector3.one * 1.05f;
 
 		// The holder is scaled only after the children are placed, so their offsets scale with it.
 		tmp.transform.localScale = new Vector3(1.5f, 1.5f, 1);
-		LBDragRigidBody lb = tmp.AddComponent<LBDragRigidBody>();
-		lb.MoveScale = new Vector3(1, 0.5f, 1);
+		tmp.AddComponent<LBDragRigidBody>().MoveScale = new Vector3(1, 0.5f, 1);
 		tmp.rigidbody.drag = 0.5f;
 		tmp.rigidbody.isKinematic = true;
         tmp.transform.localPosition = Vector3.zero;//推向碰撞器
@@ -463,13 +462,13 @@ public class P011Scene : PCookRoom {
         return false;   //未命中道具  
     }
 
-	protected void SetKinematic(bool isTrue = false)
+	protected void SetKinematic(bool isKinematic = false)
     {
         for (int i = 0; i < mFoodList.Count; i ++)
         {
             // Each food root must have a Rigidbody; in 1003 the root holder has none, so calling
             // this there throws.
-            mFoodList[i].GetComponent<Rigidbody>().isKinematic = isTrue;
+            mFoodList[i].GetComponent<Rigidbody>().isKinematic = isKinematic;
         }
     }
     protected void SetKinematicFalse()

@@ -317,11 +317,11 @@ public class P012Scene : PCookRoom {
         HOTween.To(target.transform, duration, parms);
     }
 
-    protected void MoveObject(GameObject target, float duration, Vector3 offset, TweenDelegate.TweenCallback callback = null, float delayTime = 0)
+    protected void MoveObject(GameObject target, float duration, Vector3 desPos, TweenDelegate.TweenCallback callback = null, float delayTime = 0)
     {
         TweenParms parms = new TweenParms();
         parms.Delay(delayTime);
-        parms.Prop("position", offset);
+        parms.Prop("position", desPos);
         parms.Ease(EaseType.Linear);
         parms.OnComplete(callback);
 

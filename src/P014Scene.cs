@@ -339,11 +339,11 @@ public class P014Scene : P006Scene
     {
         base.OnNotifyRecordGameData();
         // Converting to Color32 stores each channel as a byte from 0 to 255 rather than a float.
-        Color32 colorFrame = mColor;
-        SetData("P014_Color_R", colorFrame.r);
-        SetData("P014_Color_B", colorFrame.b);
-        SetData("P014_Color_G", colorFrame.g);
-        SetData("P014_Color_A", colorFrame.a);
+        Color32 color = mColor;
+        SetData("P014_Color_R", color.r);
+        SetData("P014_Color_B", color.b);
+        SetData("P014_Color_G", color.g);
+        SetData("P014_Color_A", color.a);
     }
     protected override PageNumber GetPageNum()
     {

@@ -117,15 +117,15 @@ public class P015Scene : PCookRoom
 
     protected void InitColor ()
     {
-        int n = (int)GetData("P005_Fruit_00");
-        if (n == 0)
+        int fruitId = (int)GetData("P005_Fruit_00");
+        if (fruitId == 0)
         {
             // When no fruit was chosen earlier, a random fruit index from 1 to 5 is used;
             // Random.Range excludes the upper bound for ints.
-            n = UnityEngine.Random.Range(1, 6);
+            fruitId = UnityEngine.Random.Range(1, 6);
         }
         
-        mJamColor = GameManager.Instance.QueryFruitColor (n);
+        mJamColor = GameManager.Instance.QueryFruitColor (fruitId);
         
         GameObject.Find ("PR_brush_jam").renderer.material.color = mJamColor;
         GameObject.Find ("PR_jam02").renderer.material.color = mJamColor;

@@ -115,19 +115,19 @@ public class P016Scene : PCookRoom {
 		}
 	}
 	
-    protected void InitDragObject(DragObject obj) {
-        obj.TagGo = obj.transform.parent.gameObject;
-        obj.IsSmoothMove = true;
+    protected void InitDragObject(DragObject dragObject) {
+        dragObject.TagGo = dragObject.transform.parent.gameObject;
+        dragObject.IsSmoothMove = true;
         // Items stay in the scroll view until dragged upward; OnItemMoving turns this on to free
         // them.
-        obj.CanDragMove = false;
-        obj.TouchEffectPositionBy = new Vector3(0, 0, -200);
-        obj.TouchEffectRotationBy = new Vector3(0, 0, 0);
-        obj.TouchEffectScaleBy = Vector3.one * 0.06f;
-        obj.OnTouchEnd += OnTouchItemEnd;
-        obj.OnTouchBegin += OnTouchItemBegin;
-        obj.OnMoving += OnItemMoving;
-        obj.OnGoBack += OnItemGoback;
+        dragObject.CanDragMove = false;
+        dragObject.TouchEffectPositionBy = new Vector3(0, 0, -200);
+        dragObject.TouchEffectRotationBy = new Vector3(0, 0, 0);
+        dragObject.TouchEffectScaleBy = Vector3.one * 0.06f;
+        dragObject.OnTouchEnd += OnTouchItemEnd;
+        dragObject.OnTouchBegin += OnTouchItemBegin;
+        dragObject.OnMoving += OnItemMoving;
+        dragObject.OnGoBack += OnItemGoback;
     }
 	
     protected void FixScreen() {

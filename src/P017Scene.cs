@@ -180,12 +180,12 @@ public class P017Scene : PCookRoom
 
     protected void InitKettlesPos()
     {
-        GameObject temp = WJUtils.FindGameObjectByNameInAllChildren(Art, "KettlePos");
+        GameObject kettlePosRoot = WJUtils.FindGameObjectByNameInAllChildren(Art, "KettlePos");
         // Jug slots are looked up as P01 to P03 under KettlePos; InitKettles(n) needs n of at most
         // 3.
         for (int i = 1; i <= 3; ++i)
         {
-            KettlesPos.Add(WJUtils.FindGameObjectByNameInAllChildren(temp, "P0" + i));
+            KettlesPos.Add(WJUtils.FindGameObjectByNameInAllChildren(kettlePosRoot, "P0" + i));
         }
     }
 
@@ -305,13 +305,13 @@ public class P017Scene : PCookRoom
         KettleItem = WJUtils.FindGameObjectByNameInAllChildren(Art, "PR_kettle");
     }
 
-    protected void InitKettles(int index)
+    protected void InitKettles(int count)
     {
         InitKettleItem();
         
         InitKettlesPos();
 
-        for(int i = 1; i <= index; ++i)
+        for(int i = 1; i <= count; ++i)
         {
             Kettles.Add(NGUITools.AddChild(KettlesPos[i-1], KettleItem));
             Kettles[i-1].SetActive(true);
@@ -525,13 +525,13 @@ public class P017Scene : PCookRoom
                 {
                     // Freezing the fruit already in the blender while milk is dragged keeps the
                     // pieces from being pushed around during the pour.
-                    foreach (GameObject obj in FruitPieces)
+                    foreach (GameObject piece in FruitPieces)
                     {
-                        obj.rigidbody.isKinematic = true;
+                        piece.rigidbody.isKinematic = true;
 
-                        if (obj.GetComponent<MeshCollider>() != null)
+                        if (piece.GetComponent<MeshCollider>() != null)
                         {
-                            obj.GetComponent<MeshCollider>().enabled = false;
+                            piece.GetComponent<MeshCollider>().enabled = false;
                         }
                     }
                 }
@@ -615,27 +615,27 @@ public class P017Scene : PCookRoom
                         break;
                 }
 
-                GameObject fruit = WJUtils.InstantiatePrefab("Entity/Items/Prefab/" + name, Art, true);
-                fruit.name = "TmpObj";
-                fruit.transform.position = pos;
-                fruit.transform.localScale = Vector3.one * 0.6f;
-                fruit.transform.rotation = sender.transform.rotation;
+                GameObject extra = WJUtils.InstantiatePrefab("Entity/Items/Prefab/" + name, Art, true);
+                extra.name = "TmpObj";
+                extra.transform.position = pos;
+                extra.transform.localScale = Vector3.one * 0.6f;
+                extra.transform.rotation = sender.transform.rotation;
 
                 if (sender.Tag == 7 || sender.Tag == 8)
                 {
                     // Cookie tray items carry a PR_cookie child whose rotation is used instead of
                     // the item root's.
-                    fruit.transform.rotation = sender.transform.FindChild("PR_cookie").rotation;
+                    extra.transform.rotation = sender.transform.FindChild("PR_cookie").rotation;
                 }
 
-                MoveObjectToJuicer(fruit);
+                MoveObjectToJuicer(extra);
 
                 // A fresh copy replaces the dropped item in the tray, so each extra can be added
                 // again.
                 mDeskBurdens[sender.Tag - 1] = CloneBurdens(sender.Tag);
                 mSelectedBurdens.Add(sender.Tag);
 
-                FruitPieces.Add(fruit);
+                FruitPieces.Add(extra);
 
                 Destroy(sender.gameObject);
 
@@ -661,36 +661,36 @@ public class P017Scene : PCookRoom
         return false;
     }
 
-    protected void MoveObjectToJuicer(GameObject obj)
+    protected void MoveObjectToJuicer(GameObject item)
     {
         // The event mask blocks input while the object flies in; WaitForPlayColSound clears it 0.5
         // s after landing.
         mEventMask.gameObject.SetActive(true);
-        TweenParms tweenParams4 = new TweenParms();
-        tweenParams4.Prop("position", FruitPos.transform.position);
-        tweenParams4.OnComplete(delegate
+        TweenParms moveParms = new TweenParms();
+        moveParms.Prop("position", FruitPos.transform.position);
+        moveParms.OnComplete(delegate
         {
             mObjCount++;
-            obj.transform.parent = Machine.transform;
-            obj.AddComponent<Rigidbody>();
-            obj.AddComponent<MeshCollider>().convex = true;
+            item.transform.parent = Machine.transform;
+            item.AddComponent<Rigidbody>();
+            item.AddComponent<MeshCollider>().convex = true;
 
             Invoke("WaitForPlayColSound", 0.5f);
             // Once five or more objects have landed, each new arrival shrinks away 0.8 s after
             // landing instead of staying, which limits how many pile up in the jar.
             if (mObjCount >= 5)
             {
-                FruitPieces.Remove(obj);
-                TweenParms tweenParams3 = new TweenParms();
-                tweenParams3.Delay(0.8f);
-                tweenParams3.Prop("localScale", Vector3.zero).OnComplete(delegate()
+                FruitPieces.Remove(item);
+                TweenParms shrinkParms = new TweenParms();
+                shrinkParms.Delay(0.8f);
+                shrinkParms.Prop("localScale", Vector3.zero).OnComplete(delegate()
                 {
-                    Destroy(obj);
+                    Destroy(item);
                 });
-                HOTween.To(obj.transform, 0.3f, tweenParams3);
+                HOTween.To(item.transform, 0.3f, shrinkParms);
             }
         });
-        HOTween.To(obj.transform, 0.5f, tweenParams4);
+        HOTween.To(item.transform, 0.5f, moveParms);
     }
 
     protected void WaitForPlayColSound()
@@ -836,9 +836,9 @@ public class P017Scene : PCookRoom
         mTipOk.emit = false;
         // Pieces are made kinematic so physics does not fight the sinking that DisShowFruitPieces
         // drives through localPosition.
-        foreach (GameObject obj in FruitPieces)
+        foreach (GameObject piece in FruitPieces)
         {
-            obj.GetComponent<Rigidbody>().isKinematic = true;
+            piece.GetComponent<Rigidbody>().isKinematic = true;
         }
 
         // The colour built up from the fruit and extras is applied only now, when blending starts,
@@ -972,12 +972,12 @@ public class P017Scene : PCookRoom
     /// </summary>
     protected void DisShowFruitPieces()
     {
-        foreach (GameObject obj in FruitPieces)
+        foreach (GameObject piece in FruitPieces)
         {
-            obj.transform.localPosition -= new Vector3(0f, 0.1f, -0.035f);
-            if (obj.transform.localPosition.y < 0.29f)
+            piece.transform.localPosition -= new Vector3(0f, 0.1f, -0.035f);
+            if (piece.transform.localPosition.y < 0.29f)
             {
-                obj.SetActive(false);
+                piece.SetActive(false);
             }
         }
     }
@@ -1139,18 +1139,18 @@ public class P017Scene : PCookRoom
 
     protected IEnumerator PourFruitPiecesToMachine()
     {
-        foreach (GameObject fruits in FruitPieces)
+        foreach (GameObject piece in FruitPieces)
         {
-            if (fruits.GetComponent<Rigidbody>() == null)
+            if (piece.GetComponent<Rigidbody>() == null)
             {
-                fruits.AddComponent<Rigidbody>();
+                piece.AddComponent<Rigidbody>();
             }
 
-            fruits.AddComponent<MeshCollider>();
-            fruits.GetComponent<MeshCollider>().convex = true;
+            piece.AddComponent<MeshCollider>();
+            piece.GetComponent<MeshCollider>().convex = true;
             // Freezing x and z lets each piece fall straight down inside the jar.
-            fruits.rigidbody.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ;
-            fruits.transform.parent = Machine.transform;
+            piece.rigidbody.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ;
+            piece.transform.parent = Machine.transform;
 
             // Pieces are released into the machine one every 0.5 s, with the landing sound 0.1 s
             // after each.
@@ -1272,10 +1272,10 @@ public class P017Scene : PCookRoom
         }
 
         int[] catchArray = new int[catchCount];
-        int[] arrays = new int[arrayCount];
+        int[] indices = new int[arrayCount];
         for (int i = 0; i < arrayCount; i++)
         {
-            arrays[i] = i;
+            indices[i] = i;
         }
 
         int iRand = 0;
@@ -1285,12 +1285,12 @@ public class P017Scene : PCookRoom
         for (int j= 0; j < catchCount; ++j)
         {
             iRand = UnityEngine.Random.Range(0, nLen);
-            catchArray[j] = arrays[iRand];
+            catchArray[j] = indices[iRand];
             if (iRand != nLen - 1)
             {
-                nIndex = arrays[iRand];
-                arrays[iRand] = arrays[nLen - 1];
-                arrays[nLen - 1] = nIndex;
+                nIndex = indices[iRand];
+                indices[iRand] = indices[nLen - 1];
+                indices[nLen - 1] = nIndex;
             }
             nLen--;
         }

@@ -129,11 +129,11 @@ public class P018Scene : PCookRoom
         mDrawingboard = GameObject.Find("Jam").GetComponent<LBDrawingboard>();
         mDrawingboard.renderer.material.color = mColor;
 
-        DragObject mDragObj = mDrawingboard.gameObject.AddComponent<DragObject>();
-        mDragObj.NoTouchEffect = true;
-        mDragObj.CanDragMove = false;
-        mDragObj.OnMoving += OnDrawingboardMoving;
-        mDragObj.OnTouchBegin += OnTouchDrawingboardBegin;
+        DragObject drag = mDrawingboard.gameObject.AddComponent<DragObject>();
+        drag.NoTouchEffect = true;
+        drag.CanDragMove = false;
+        drag.OnMoving += OnDrawingboardMoving;
+        drag.OnTouchBegin += OnTouchDrawingboardBegin;
         // The board stays untouchable until a slice has landed and OnPutawayBread places the board
         // on top of it.
         EnableDrawingboard(false);
@@ -227,9 +227,9 @@ public class P018Scene : PCookRoom
     /// </summary>
     protected void InitFluidWave()
     {
-        LBFluidWave mFluidWave = GameObject.Find("FluidWave").GetComponent<LBFluidWave>();
-        mFluidWave.BaseHeight = 0.1f;
-        mFluidWave.Color = mColor;
+        LBFluidWave fluidWave = GameObject.Find("FluidWave").GetComponent<LBFluidWave>();
+        fluidWave.BaseHeight = 0.1f;
+        fluidWave.Color = mColor;
     }
 
 
@@ -273,8 +273,8 @@ public class P018Scene : PCookRoom
             targetPos.z = 0;
             targetPos = UICamera.mainCamera.ScreenToWorldPoint(targetPos);
 
-            GameObject obj = WJUtils.InstantiatePrefab("Particles/OpFinish_018/OpFinish_018", GameObject.Find("UI Root"), true);
-            obj.transform.position = targetPos;
+            GameObject finishEffect = WJUtils.InstantiatePrefab("Particles/OpFinish_018/OpFinish_018", GameObject.Find("UI Root"), true);
+            finishEffect.transform.position = targetPos;
             // Focus is dropped and the board disabled before the next throw, so further drags
             // cannot paint on or finish the same slice twice.
             sender.RemoveEventFocus();
@@ -297,20 +297,20 @@ public class P018Scene : PCookRoom
         HOTween.To(mSpoon.renderer.material, 0.3f, "color", Color.white);
         HOTween.To(mTrailObject.renderer.material, 0.3f, "color", mColor);
 
-        TweenParms mParam = new TweenParms();
-        mParam.Prop("color", mColor);
+        TweenParms param = new TweenParms();
+        param.Prop("color", mColor);
 
         // The looping wobble starts only after the jam fade-in ends; it runs with Yoyo and -1
         // loops until HideSpoon kills the transform tween.
-        mParam.OnComplete(delegate() {
-            mParam = new TweenParms();
-            mParam.Prop("localPosition", mSpoon.transform.localPosition + Vector3.forward * 0.1f);
-            mParam.Prop("localRotation", new Vector3(90, 45, 0));
-            mParam.Loops(-1, LoopType.Yoyo);
-            HOTween.To(mSpoon.transform, 0.6f, mParam);
+        param.OnComplete(delegate() {
+            param = new TweenParms();
+            param.Prop("localPosition", mSpoon.transform.localPosition + Vector3.forward * 0.1f);
+            param.Prop("localRotation", new Vector3(90, 45, 0));
+            param.Loops(-1, LoopType.Yoyo);
+            HOTween.To(mSpoon.transform, 0.6f, param);
         });
 
-        HOTween.To(mSpoonJam.renderer.material, 0.3f, mParam);
+        HOTween.To(mSpoonJam.renderer.material, 0.3f, param);
     }
 
 
@@ -329,15 +329,15 @@ public class P018Scene : PCookRoom
         HOTween.To(mSpoon.renderer.material, 0.3f, "color", new Color(1, 1, 1, 0));
         HOTween.To(mSpoonJam.renderer.material, 0.3f, "color", new Color(mColor.r, mColor.g, mColor.b, 0));
 
-        TweenParms mParam = new TweenParms();
-        mParam.Prop("color", new Color(mColor.r, mColor.g, mColor.b, 0));
+        TweenParms param = new TweenParms();
+        param.Prop("color", new Color(mColor.r, mColor.g, mColor.b, 0));
         // The spoon is deactivated only after the trail has faded, so its disappearance is not
         // visible as a pop.
-        mParam.OnComplete(delegate() {
+        param.OnComplete(delegate() {
             mSpoon.gameObject.SetActive(false);
         });
 
-        HOTween.To(mTrailObject.renderer.material, 0.3f, mParam);
+        HOTween.To(mTrailObject.renderer.material, 0.3f, param);
     }
 
 
@@ -386,9 +386,9 @@ public class P018Scene : PCookRoom
             mLastJam.renderer.material.color = new Color(mColor.r, mColor.g, mColor.b, 0);
         }
 
-        GoodsCollision mGoodsCollider = mLastBread.AddComponent<GoodsCollision>();
+        GoodsCollision goodsCollision = mLastBread.AddComponent<GoodsCollision>();
 
-        mGoodsCollider.OnColliderEnter = delegate(GameObject sender, Collision collision) {
+        goodsCollision.OnColliderEnter = delegate(GameObject sender, Collision collision) {
             // The handler clears itself and removes the component so later bounces do not count as
             // another landing.
             sender.GetComponent<GoodsCollision>().OnColliderEnter = null;
@@ -473,17 +473,17 @@ public class P018Scene : PCookRoom
             mSpoon.transform.localRotation = Quaternion.Euler(90, 0, 0);
             ShowSpoon();
 
-            Vector3 tmp = mDrawingboard.transform.localPosition;
-            tmp.y = localPos.y;
+            Vector3 pos = mDrawingboard.transform.localPosition;
+            pos.y = localPos.y;
             // The board is lifted 0.005 above the hit height so it draws just over the slice
             // surface.
-            mDrawingboard.transform.localPosition = tmp + Vector3.up * 0.005f;
+            mDrawingboard.transform.localPosition = pos + Vector3.up * 0.005f;
             EnableDrawingboard(true);
             mDrawingboard.Clear();
 
-            tmp = mLastBread.transform.position;
+            pos = mLastBread.transform.position;
             mLastJam = WJUtils.InstantiatePrefab("Entity/Items/Prefab/PR_streusel_jam_0" + mBreadId, mThrowPoint, true);
-            mLastJam.transform.position = new Vector3(tmp.x, hit.point.y, tmp.z);
+            mLastJam.transform.position = new Vector3(pos.x, hit.point.y, pos.z);
             mLastJam.transform.localScale = new Vector3(0.5f, 0.5f, 1f);
             mLastJam.renderer.material.color = mColor;
             mLastJam.gameObject.SetActive(false);

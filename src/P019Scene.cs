@@ -246,7 +246,7 @@ public class P019Scene : PCookRoom
 	{
 		int index = -1;
 		
-		string[] pictureFiles = new string[]{"PR_streusel_slice_01", "PR_streusel_slice_02", 
+		string[] prefabNames = new string[]{"PR_streusel_slice_01", "PR_streusel_slice_02", 
 			"PR_streusel_slice_03", "PR_streusel_slice_04", "PR_streusel_slice_05"};
 		mFoodMaterial = new List<Material> ();
 		
@@ -256,7 +256,7 @@ public class P019Scene : PCookRoom
 		if (index == -1)
 			index = Random.Range (0, 5);
 		
-		GameObject go = WJUtils.InstantiatePrefab ("Entity/Items/Prefab/" + pictureFiles [index], mBread, true);
+		GameObject go = WJUtils.InstantiatePrefab ("Entity/Items/Prefab/" + prefabNames [index], mBread, true);
 		go.transform.localScale = new Vector3 (0.85f, 0.85f, 0.85f);
 		go.transform.localPosition = Vector3.forward * 0.03f;
 		mFoodMaterial.Add (go.renderer.material);
@@ -521,7 +521,7 @@ public class P019Scene : PCookRoom
 		float dis = 0.0f, currLength = 0.0f;
 		mPlane.Raycast (ray, out dis);
 		Vector3 point = ray.GetPoint (dis);
-		Vector3 direction = Vector3.zero;
+		Vector3 scale = Vector3.zero;
 		
 		currLength = (mPlanePoint - point).magnitude;
 
@@ -540,17 +540,17 @@ public class P019Scene : PCookRoom
 		
 		for (int i=0; i<mButterNum; i++)
 		{
-			direction = mButterList[i].transform.localScale;
-			direction *= 0.997f;
-			mButterList[i].transform.localScale = direction;
+			scale = mButterList[i].transform.localScale;
+			scale *= 0.997f;
+			mButterList[i].transform.localScale = scale;
 			mButterTrailList[i].startWidth *= 0.997f;
 			mButterTrailList[i].endWidth *= 0.997f;
 		}
 		
-		direction = mButterScale.localScale;
+		scale = mButterScale.localScale;
 		// Once the butter is almost gone the drag is released, so the piece cannot be moved any
 		// further.
-		if (direction.x < 0.15f)
+		if (scale.x < 0.15f)
 		{
 			sender.RemoveEventFocus ();
 		}

@@ -87,8 +87,7 @@ public class P020Scene : PCookRoom
                     GameObject.Find("PuddingPositionSign"));
         mPubding.name = "_Pudding";
 
-        var projPrefab = WJUtils.InstantiatePrefab("Projectors/PuddingProjector", mPubding);
-        GoodsProjector proj = projPrefab.GetComponent<GoodsProjector>();
+        GoodsProjector proj = WJUtils.InstantiatePrefab("Projectors/PuddingProjector", mPubding).GetComponent<GoodsProjector>();
         proj.ProjectorScale = 0.3f;
         // The shadow projector takes the fruit colour at half intensity.
         proj.GetComponent<Projector>().material.color =
@@ -172,7 +171,7 @@ public class P020Scene : PCookRoom
     protected bool OnTouchCandyBegin(DragObject sender)
     {
         Common.PlaySoundEffect("Common:014");
-        mLastTouchPos = (Vector2)UICamera.currentTouch.pos;
+        mLastTouchPos = UICamera.currentTouch.pos;
         return false;
     }
 
@@ -246,8 +245,7 @@ public class P020Scene : PCookRoom
             // parent's local space so the item jumps under the finger.
             newUiPos = sender.transform.parent.worldToLocalMatrix.MultiplyPoint(newUiPos);
             sender.SetRealPos(newUiPos);
-            GameObject shadowGo = WJUtils.FindGameObjectByName(sender.gameObject, "shadow");
-            shadowGo.SetActive(false);
+            WJUtils.FindGameObjectByName(sender.gameObject, "shadow").SetActive(false);
 
             return true;
         }
@@ -266,8 +264,7 @@ public class P020Scene : PCookRoom
 
     protected bool OnCandyGoback(DragObject sender)
     {
-        GameObject shadowGo = WJUtils.FindGameObjectByName(sender.gameObject, "shadow");
-        shadowGo.SetActive(true);
+        WJUtils.FindGameObjectByName(sender.gameObject, "shadow").SetActive(true);
 
         return false;
     }
@@ -275,7 +272,7 @@ public class P020Scene : PCookRoom
     protected bool OnTouchFruitBegin(DragObject sender)
     {
         Common.PlaySoundEffect("Common:013");
-        mLastTouchPos = (Vector2)UICamera.currentTouch.pos;
+        mLastTouchPos = UICamera.currentTouch.pos;
         return false;
     }
 
@@ -362,7 +359,7 @@ public class P020Scene : PCookRoom
     protected bool OnTouchSauceBegin(DragObject sender)
     {
         Common.PlaySoundEffect("Common:013");
-        mLastTouchPos = (Vector2)UICamera.currentTouch.pos;
+        mLastTouchPos = UICamera.currentTouch.pos;
         return false;
     }
 
@@ -484,8 +481,7 @@ public class P020Scene : PCookRoom
             newUiPos = UICamera.mainCamera.ScreenToWorldPoint(newUiPos);
             newUiPos = sender.transform.parent.worldToLocalMatrix.MultiplyPoint(newUiPos);
             sender.SetRealPos(newUiPos);
-            GameObject shadowGo = WJUtils.FindGameObjectByName(sender.gameObject, "shadow");
-            shadowGo.SetActive(false);
+            WJUtils.FindGameObjectByName(sender.gameObject, "shadow").SetActive(false);
 
             return true;
         }
@@ -502,8 +498,7 @@ public class P020Scene : PCookRoom
 
     protected bool OnSauceGoback(DragObject sender)
     {
-        GameObject shadowGo = WJUtils.FindGameObjectByName(sender.gameObject, "shadow");
-        shadowGo.SetActive(true);
+        WJUtils.FindGameObjectByName(sender.gameObject, "shadow").SetActive(true);
 
         return false;
     }

@@ -570,13 +570,13 @@ public class P021Scene : PCookRoom
 
         // The collider is disabled so the tray cannot be grabbed again while it moves in.
         sender.RemoveEventFocus();
-        ((DragObject)sender).GetComponent<BoxCollider>().enabled = false;
+        sender.GetComponent<BoxCollider>().enabled = false;
         MoveRotate(mOvenware, 0.85f, mOvenwareInPos, false, delegate()
         {
             Common.PlaySoundEffect("P021:007");
             RotateObject(mOvenDoor, 0.95f, Quaternion.Euler(new Vector3(0f, 0f, 0f)), false, delegate()
             {
-                ((DragObject)sender).enabled = false;
+                sender.enabled = false;
                 Common.PlaySoundEffect("P021:005");
                 Common.PlaySoundEffect("P021:003");
                 Common.PlaySoundEffect("P021:002");

@@ -104,10 +104,10 @@ public class P022Scene : PCookRoom
 		mFoodDiskStartPos = WJUtils.FindGameObjectByNameInAllChildren(art, "FoodDiskPos01").transform;
 		mFoodDiskInPos = WJUtils.FindGameObjectByNameInAllChildren(art, "FoodDiskPos02").transform;
 		mFoodDiskOutPos = WJUtils.FindGameObjectByNameInAllChildren(art, "FoodDiskPos03").transform;
-		Transform _Parent = mFoodDisk.transform;
+		Transform disk = mFoodDisk.transform;
 		mMouldList = new List<Transform>();
-		for(int i = 0;i < _Parent.childCount;i++){
-			mMouldList.Add(_Parent.GetChild(i));
+		for(int i = 0;i < disk.childCount;i++){
+			mMouldList.Add(disk.GetChild(i));
 		}
 
 		// Sets mPuddingIndex and mFluidColor before the fluid waves are added, because
@@ -117,10 +117,10 @@ public class P022Scene : PCookRoom
 		mFluid.Add(AddFluidWave(WJUtils.FindGameObjectByNameInAllChildren(art, "fluid01")));
 		mFluid.Add(AddFluidWave(WJUtils.FindGameObjectByNameInAllChildren(art, "fluid02")));
 
-		Transform _Parent2 = GameObject.Find("Particles").transform;
+		Transform particles = GameObject.Find("Particles").transform;
 		mSmokeList = new List<ParticleSystem>();
-		for(int i = 0;i < _Parent2.childCount;i++){
-			mSmokeList.Add(_Parent2.GetChild(i).GetComponent<ParticleSystem>());
+		for(int i = 0;i < particles.childCount;i++){
+			mSmokeList.Add(particles.GetChild(i).GetComponent<ParticleSystem>());
 		}
 
 		GameObject uiRoot = GameObject.Find("UI Root");

@@ -54,18 +54,18 @@ public class P023Scene : PCookRoom
 
   protected void Initialize()
   {
-    GameObject gameObject = GameObject.Find("Art");
-    mKettle = WJUtils.FindGameObjectByNameInAllChildren(gameObject, "PR_kettle");
-    mCameraPos = WJUtils.FindGameObjectByNameInAllChildren(gameObject, "cameraPos01").transform;
-    mPuddingModel = WJUtils.FindGameObjectByNameInAllChildren(gameObject, "PuddingModel").transform;
+    GameObject art = GameObject.Find("Art");
+    mKettle = WJUtils.FindGameObjectByNameInAllChildren(art, "PR_kettle");
+    mCameraPos = WJUtils.FindGameObjectByNameInAllChildren(art, "cameraPos01").transform;
+    mPuddingModel = WJUtils.FindGameObjectByNameInAllChildren(art, "PuddingModel").transform;
     mPuddingList = new List<GameObject>();
-    mPuddingList.Add(WJUtils.FindGameObjectByNameInAllChildren(gameObject, "01"));
-    mPuddingList.Add(WJUtils.FindGameObjectByNameInAllChildren(gameObject, "02"));
+    mPuddingList.Add(WJUtils.FindGameObjectByNameInAllChildren(art, "01"));
+    mPuddingList.Add(WJUtils.FindGameObjectByNameInAllChildren(art, "02"));
     // The first child, "01", is the model in use at the start.
     mCurrentModel = mPuddingModel.FindChild("01");
     mFluid = new List<GameObject>();
-    mFluid.Add(WJUtils.FindGameObjectByNameInAllChildren(gameObject, "fluid01"));
-    mFluid.Add(WJUtils.FindGameObjectByNameInAllChildren(gameObject, "fluid02"));
+    mFluid.Add(WJUtils.FindGameObjectByNameInAllChildren(art, "fluid01"));
+    mFluid.Add(WJUtils.FindGameObjectByNameInAllChildren(art, "fluid02"));
   }
 
   protected void InitKettle()
@@ -81,31 +81,31 @@ public class P023Scene : PCookRoom
   {
     // A stored 0 means no fruit was chosen earlier, so one of 1 to 5 is picked at random (Range's
     // int upper bound is exclusive).
-    int num = (int)GetData("P005_Fruit_00");
-    if (num == 0)
+    int fruitId = (int)GetData("P005_Fruit_00");
+    if (fruitId == 0)
     {
-      num = UnityEngine.Random.Range(1, 6);
+      fruitId = UnityEngine.Random.Range(1, 6);
     }
 
-    mFluidColor = GameManager.Instance.QueryFruitColor(num);
+    mFluidColor = GameManager.Instance.QueryFruitColor(fruitId);
     // Alpha 245/255, about 0.96, leaves the fluid slightly transparent.
     mFluidColor.a = 245f / 255f;
   }
 
   protected Transform AddFluidWave(GameObject go)
   {
-    LBFluidWave lBFluidWave = go.AddComponent<LBFluidWave>();
-    lBFluidWave.PrecisionCircle = 8;
-    lBFluidWave.Precision = 10;
-    lBFluidWave.BaseHeight = 0.065f;
-    lBFluidWave.MaxRange = 0.02f;
-    lBFluidWave.MoveSpeed = 3f;
+    LBFluidWave wave = go.AddComponent<LBFluidWave>();
+    wave.PrecisionCircle = 8;
+    wave.Precision = 10;
+    wave.BaseHeight = 0.065f;
+    wave.MaxRange = 0.02f;
+    wave.MoveSpeed = 3f;
     // Two ripples start at random points within 0.1 of the centre, so each pudding surface looks a
     // little different.
-    lBFluidWave.AddWaveInLocalPosition(new Vector2(UnityEngine.Random.Range(-0.1f, 0.1f), UnityEngine.Random.Range(-0.1f, 0.1f)), 0.1f, 0.005f, 2f, 0f, -1f, 0.1f, 5f);
-    lBFluidWave.AddWaveInLocalPosition(new Vector2(UnityEngine.Random.Range(-0.1f, 0.1f), UnityEngine.Random.Range(-0.1f, 0.1f)), 0.1f, 0.005f, 2f, 0f, -1f, 0.1f, 5f);
-    lBFluidWave.Color = mFluidColor;
-    return lBFluidWave.transform;
+    wave.AddWaveInLocalPosition(new Vector2(UnityEngine.Random.Range(-0.1f, 0.1f), UnityEngine.Random.Range(-0.1f, 0.1f)), 0.1f, 0.005f, 2f, 0f, -1f, 0.1f, 5f);
+    wave.AddWaveInLocalPosition(new Vector2(UnityEngine.Random.Range(-0.1f, 0.1f), UnityEngine.Random.Range(-0.1f, 0.1f)), 0.1f, 0.005f, 2f, 0f, -1f, 0.1f, 5f);
+    wave.Color = mFluidColor;
+    return wave.transform;
   }
 
   protected void DelayShowNextStep()
@@ -174,9 +174,9 @@ public class P023Scene : PCookRoom
       return;
     }
 
-    TweenParms tweenParms2 = new TweenParms();
-    tweenParms2.Prop("position", Vector3.left * 0.38f, true);
-    tweenParms2.OnComplete(delegate
+    TweenParms slideParms = new TweenParms();
+    slideParms.Prop("position", Vector3.left * 0.38f, true);
+    slideParms.OnComplete(delegate
     {
       // The index is raised only after the slide ends, so until then mCurrentPuddingIndex still
       // points at the pudding just filled.
@@ -188,7 +188,7 @@ public class P023Scene : PCookRoom
         Invoke("DelaySetRigibody", 1f);
       }
     });
-    HOTween.To(mPuddingList[mCurrentPuddingIndex].transform, 1f, tweenParms2);
+    HOTween.To(mPuddingList[mCurrentPuddingIndex].transform, 1f, slideParms);
   }
 
   protected void DelaySetRigibody()
@@ -203,8 +203,7 @@ public class P023Scene : PCookRoom
     if (!mEffectPlayed)
     {
       mEffectPlayed = true;
-      GameObject gameObject = mPuddingList[mCurrentPuddingIndex].transform.FindChild("effect").gameObject;
-      AutoDestructParticleSystem.Generate(gameObject, "Particles/donut_done/donut_done");
+      AutoDestructParticleSystem.Generate(mPuddingList[mCurrentPuddingIndex].transform.FindChild("effect").gameObject, "Particles/donut_done/donut_done");
       Common.PlaySoundEffect("P002:005");
     }
 
